@@ -7,6 +7,7 @@ using ZenveZa;
 using ZenveZa.QuickAccess;
 using UnityEngine;
 using UniRx;
+using UniRx.Triggers;
 
 public class GalaxyPlayerState : APlayerState
 {
@@ -46,9 +47,20 @@ public class GalaxyPlayerState : APlayerState
                 StartCoroutine(MoveWhenVictory());
             });
 
+        // Whatever item the item collider touches is picked up and leaves the screen.
+        itemCheck.OnTriggerEnter2DAsObservable().Subscribe(c =>
+        {
+            var item = c.GetComponent<SgkItem>();
+            if (item != null)
+            {
+                item.OnItemHitPlayer();
+                item.Despawn();
+            }
+        });
+
         // Level completion becomes a victory only if game over has not already begun.
         SgkSingleton<LevelManagerCore>.Instance.OnGameStateChange += x => { 
-            if(x == GameStateType.GameComplete && SgkSingleton<GalaxyGameManager>.Instance.CurrentGameState.Value != GameState.EndAnimationGameOver && SgkSingleton<GalaxyGameManager>.Instance.CurrentGameState.Value != GameState.GameOver)
+            if(x == GameStateType.Win && SgkSingleton<GalaxyGameManager>.Instance.CurrentGameState.Value != GameState.EndAnimationGameOver && SgkSingleton<GalaxyGameManager>.Instance.CurrentGameState.Value != GameState.GameOver)
             {
                 SgkSingleton<GalaxyGameManager>.Instance.SetGameState(GameState.EndAnimationVictory);
             }

@@ -48,3 +48,14 @@ public class GalaxySoundManager : PersistentSingleton<GalaxySoundManager>
         }
     }
 }
+
+/// <summary>
+/// The value is the index into GalaxySoundManager's sounds.
+/// </summary>
+public enum SoundType
+{
+    Button_Click,
+    BigBomb,
+    Player_Shoot,
+    Player_Explosion
+}

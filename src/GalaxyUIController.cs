@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using DG.Tweening;
 using ZenveZa;
+using QuickAccess = ZenveZa.QuickAccess;
 using UniRx;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -91,6 +92,12 @@ public class GalaxyUIController : SgkSingleton<GalaxyUIController>
 		GalaxyAndroidBackButton.PressBackButton += OnPressDeviceBackButton;
 	}
 
+	private void OnDestroy()
+	{
+		// The event is static: a handler left on a destroyed controller would outlive the scene.
+		GalaxyAndroidBackButton.PressBackButton -= OnPressDeviceBackButton;
+	}
+
 	private void OnPressDeviceBackButton()
 	{
 		// The back button only opens pause while the scene state is MAINGAME.
@@ -118,7 +125,7 @@ public class GalaxyUIController : SgkSingleton<GalaxyUIController>
 		
 		PersistentSingleton<GalaxySoundManager>.Instance.PlaySound(SoundType.BigBomb);
 		
-		LevelManager.aliveEnemy.ForEach(e=>e.OnTakeDamage(-1));
+		LevelManager.aliveEnemy.ToList().ForEach(e=>e.OnTakeDamage(-1));
 		bigBombCounter--;
 		
 		// Stock is saved straight after use, so a bomb spent here stays spent in later runs.

@@ -1,6 +1,7 @@
 using UnityEngine;
 using DG.Tweening;
 using ZenveZa;
+using QuickAccess = ZenveZa.QuickAccess;
 using UniRx;
 
 /// <summary>

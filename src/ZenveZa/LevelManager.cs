@@ -4,7 +4,6 @@ using UnityEngine;
 using Debug = UnityEngine.Debug;
 using DG.Tweening;
 using System;
-using TwoWheelTelephone;
 using Sirenix.OdinInspector;
 using UniRx;
 

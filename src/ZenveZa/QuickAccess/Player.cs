@@ -158,4 +158,19 @@ namespace ZenveZa.QuickAccess
             }
         }
     }
+    public abstract class APlayerAttack : MonoBehaviour
+    {
+        public abstract bool LockShot { get; set; }
+    }
+
+    public abstract class APlayerHealth : MonoBehaviour
+    {
+        public abstract void Respawn();
+    }
+
+    public enum MoveMode
+    {
+        Touch,
+        Relative
+    }
 }

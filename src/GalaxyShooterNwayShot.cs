@@ -1,0 +1,6 @@
+/// <summary>
+/// The player's gun shot.
+/// </summary>
+public class GalaxyShooterNwayShot : UbhNwayShot
+{
+}

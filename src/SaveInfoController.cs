@@ -1,0 +1,33 @@
+using UnityEngine;
+
+/// <summary>
+/// Saved game data, kept in PlayerPrefs under the key unchanged.
+/// </summary>
+public class SaveInfoController : PersistentSingleton<SaveInfoController>
+{
+    private const string PlayerUnlockKey = "PlayerUnLock_";
+
+    public int GetGameInfoWithInteger(string key)
+    {
+        // Every ship but the first (kind 0) is locked (-1) until it is bought.
+        int defaultValue = key.StartsWith(PlayerUnlockKey) && key != PlayerUnlockKey + "0" ? -1 : 0;
+        return PlayerPrefs.GetInt(key, defaultValue);
+    }
+
+    public string GetGameInfoWithString(string key)
+    {
+        return PlayerPrefs.GetString(key, string.Empty);
+    }
+
+    public void SaveGameInfoWithInteger(string key, int value)
+    {
+        PlayerPrefs.SetInt(key, value);
+        PlayerPrefs.Save();
+    }
+
+    public void SaveGameInfoWithString(string key, string value)
+    {
+        PlayerPrefs.SetString(key, value);
+        PlayerPrefs.Save();
+    }
+}
