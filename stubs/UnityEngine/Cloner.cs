@@ -82,7 +82,7 @@ namespace UnityEngine
 
         private static bool Serialized(FieldInfo f)
         {
-            return (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsInitOnly && !f.IsNotSerialized
+            return (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false)
                 && !typeof(Delegate).IsAssignableFrom(f.FieldType);
         }
 

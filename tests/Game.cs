@@ -1,0 +1,88 @@
+using System;
+using System.IO;
+using Host;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using ZenveZa;
+using QuickPlayer = ZenveZa.QuickAccess.Player;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    /// <summary>The game started on the host, as a player starts it, with what it prints kept.</summary>
+    public sealed class Game : IDisposable
+    {
+        private readonly StringWriter output = new StringWriter();
+        private readonly TextWriter console = Console.Out;
+
+        public Game(params (string key, int value)[] saved)
+        {
+            Console.SetOut(output);
+            Program.Start(null);
+            foreach (var (key, value) in saved)
+                PlayerPrefs.SetInt(key, value);
+            Wait(1f);
+        }
+
+        public string Output { get { return output.ToString(); } }
+        public static string Scene { get { return SceneManager.GetActiveScene().name; } }
+        public static GameState State { get { return UnityEngine.Object.FindObjectOfType<GalaxyGameManager>().CurrentGameState.Value; } }
+
+        public void Do(params string[] commands)
+        {
+            foreach (string command in commands)
+                Commands.Execute(command);
+        }
+
+        public void Wait(float seconds)
+        {
+            EngineLoop.Run(seconds);
+        }
+
+        public static GameObject Object(string name) { return Commands.Find(name); }
+        public static T Get<T>(string name) { return Object(name).GetComponent<T>(); }
+        public static string Text(string name) { return Get<Text>(name).text; }
+        public static bool Shown(string name) { return Object(name).activeInHierarchy; }
+        public static float Bar(string name) { return Get<ProgressBarPro>(name).Value; }
+
+        /// <summary>From Home through the map into the story level, until the battle has begun.</summary>
+        public void Story()
+        {
+            Do("click Home ClickStory", "wait 1", "click SceneLoader LoadLevel " + Scenes.StoryLevel, "wait 1.2");
+        }
+
+        public void Endless()
+        {
+            Do("click Home ClickSurviral", "wait 1.7");
+        }
+
+        /// <summary>The next alive enemy flies into the player's ship.</summary>
+        public void Ram()
+        {
+            for (int i = 0; i < 300 && LevelManager.aliveEnemy.Count == 0; i++)
+                EngineLoop.Step();
+            BaseEnemy enemy = LevelManager.aliveEnemy[0];
+            enemy.M_SplineMove.Stop();
+            enemy.transform.position = QuickPlayer.transform.position;
+            EngineLoop.Step(2);
+        }
+
+        /// <summary>Big bombs (the game must start with a stock) clear each turn as it comes, until the level is won.</summary>
+        public void ClearLevel()
+        {
+            for (int i = 0; i < 60 && State == GameState.Battle; i++)
+            {
+                Wait(0.6f);
+                if (LevelManager.aliveEnemy.Count > 0)
+                    Do("click UI ClickButtonBigBomb");
+            }
+        }
+
+        public void Dispose()
+        {
+            Console.SetOut(console);
+        }
+    }
+}
