@@ -15,7 +15,7 @@ namespace Tests
             {
                 Assert.Equal("Home", Scene);
                 Assert.Contains("[onesignal] init app id 'galaxy-shooter-push'", game.Output);
-                Assert.Contains("FacebookManager OnInitCompleteCalled", game.Output);
+                Assert.Contains("Start FacebookManager with FB.IsInitialized", game.Output);
                 Assert.Contains("[facebook] activate app", game.Output);
             }
         }
