@@ -105,6 +105,7 @@ public class GalaxyTurnManager: TurnManager
                 enemyGalaxy.itemName = currentMiniTurn.itemInfoList[itemIndexList[enemyIndexInMiniTurn]].itemName;
             }
             InitEnemy(enemyGalaxy, listMiniturn[miniTurnIndex], listMiniturn[miniTurnIndex].EndPosition[0]);
+            enemyIndexInMiniTurn++;
             // Removing the used position is what drives the miniturn advance check above.
             listMiniturn[miniTurnIndex].EndPosition.RemoveAt(0);
         }, true);

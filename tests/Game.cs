@@ -58,7 +58,10 @@ namespace Tests
             Do("click Home ClickSurviral", "wait 1.7");
         }
 
-        /// <summary>The next alive enemy flies into the player's ship.</summary>
+        /// <summary>
+        /// The next alive enemy flies into the player's ship. The guns then stop shooting (what the
+        /// enemy drops may restart them), so that enemies stay alive for the next ram.
+        /// </summary>
         public void Ram()
         {
             for (int i = 0; i < 300 && LevelManager.aliveEnemy.Count == 0; i++)
@@ -67,6 +70,13 @@ namespace Tests
             enemy.M_SplineMove.Stop();
             enemy.transform.position = QuickPlayer.transform.position;
             EngineLoop.Step(2);
+            HoldFire();
+        }
+
+        public static void HoldFire()
+        {
+            foreach (string gun in new[] { "Gun1", "Gun2", "WingmanGun" })
+                Get<UbhShotCtrl>(gun).StopShotRoutine();
         }
 
         /// <summary>Big bombs (the game must start with a stock) clear each turn as it comes, until the level is won.</summary>
