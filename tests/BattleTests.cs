@@ -77,17 +77,23 @@ namespace Tests
             }
         }
 
+        /// <summary>With a video to watch, the ship is rammed twice: a death.</summary>
+        private static void DieWithAVideoAvailable(Game game)
+        {
+            IronSource.Agent.MakeRewardedVideoAvailableForTest();
+            game.Wait(0.6f);
+            game.Ram();
+            game.Wait(0.6f);
+            game.Ram();
+        }
+
         [Fact]
         public void ReviveOfferWatchedRespawnsAndIsMadeOnce()
         {
             using (var game = new Game())
             {
                 game.Story();
-                HoldFire();
-                IronSource.Agent.MakeRewardedVideoAvailableForTest();
-                game.Ram();
-                game.Wait(0.6f);
-                game.Ram();
+                DieWithAVideoAvailable(game);
                 Assert.Equal(GameState.ShowVideo, State);
                 Assert.True(Shown("PanelShowVideo"));
 
@@ -96,12 +102,7 @@ namespace Tests
                 Assert.Equal(GameState.Battle, State);
                 Assert.Equal(1f, Bar("PlayerHPBar"));
                 HoldFire();
-
-                IronSource.Agent.MakeRewardedVideoAvailableForTest();
-                game.Wait(0.6f);
-                game.Ram();
-                game.Wait(0.6f);
-                game.Ram();
+                DieWithAVideoAvailable(game);
                 Assert.Equal(GameState.EndAnimationGameOver, State);
             }
         }
@@ -112,11 +113,7 @@ namespace Tests
             using (var game = new Game())
             {
                 game.Story();
-                HoldFire();
-                IronSource.Agent.MakeRewardedVideoAvailableForTest();
-                game.Ram();
-                game.Wait(0.6f);
-                game.Ram();
+                DieWithAVideoAvailable(game);
                 game.Do("click GameManager ClickDeclineVideo", "wait 2");
                 Assert.False(Shown("PanelShowVideo"));
                 Assert.Equal(GameState.GameOver, State);

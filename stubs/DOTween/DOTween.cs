@@ -148,22 +148,24 @@ namespace DG.Tweening
 
         public static Tweener DOMoveX(this Transform target, float endValue, float duration, bool snapping = false)
         {
-            float start = 0f;
-            return DOTween.Add(target, duration, () => start = target.position.x, t =>
-            {
-                Vector3 p = target.position;
-                p.x = Mathf.LerpUnclamped(start, endValue, t);
-                target.position = p;
-            });
+            return DOMoveAxis(target, endValue, duration, 0);
         }
 
         public static Tweener DOMoveY(this Transform target, float endValue, float duration, bool snapping = false)
         {
+            return DOMoveAxis(target, endValue, duration, 1);
+        }
+
+        private static Tweener DOMoveAxis(Transform target, float endValue, float duration, int axis)
+        {
             float start = 0f;
-            return DOTween.Add(target, duration, () => start = target.position.y, t =>
+            return DOTween.Add(target, duration, () => start = axis == 0 ? target.position.x : target.position.y, t =>
             {
                 Vector3 p = target.position;
-                p.y = Mathf.LerpUnclamped(start, endValue, t);
+                if (axis == 0)
+                    p.x = Mathf.LerpUnclamped(start, endValue, t);
+                else
+                    p.y = Mathf.LerpUnclamped(start, endValue, t);
                 target.position = p;
             });
         }

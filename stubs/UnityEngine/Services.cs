@@ -127,12 +127,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) { Set(key, JsonSerializer.SerializeToElement(value)); }
         public static void SetString(string key, string value) { Set(key, JsonSerializer.SerializeToElement(value)); }
 
-        public static void DeleteAll()
-        {
-            values.Clear();
-            Save();
-        }
-
         public static void Save()
         {
             if (file != null)
