@@ -26,7 +26,7 @@ public class GalaxyEnemyShooting : MonoBehaviour
 
     void Update()
     {
-        if (bulletInfos == null || randomBulletIndex == null || randomBulletIndex.Length == 0 || coolDown <= 0 || Time.time < nextShotTime)
+        if (bulletInfos == null || Time.time < nextShotTime)
             return;
         nextShotTime = Time.time + coolDown;
         BulletInfo info = bulletInfos[randomBulletIndex[Random.Range(0, randomBulletIndex.Length)]];

@@ -22,12 +22,10 @@ public class SaveInfoController : PersistentSingleton<SaveInfoController>
     public void SaveGameInfoWithInteger(string key, int value)
     {
         PlayerPrefs.SetInt(key, value);
-        PlayerPrefs.Save();
     }
 
     public void SaveGameInfoWithString(string key, string value)
     {
         PlayerPrefs.SetString(key, value);
-        PlayerPrefs.Save();
     }
 }
