@@ -19,7 +19,7 @@ public class GalaxyBossUIHP : SgkSingleton<GalaxyBossUIHP>
         get { return currentHP; }
         set
         {
-            currentHP = Mathf.Max(0, value);
+            currentHP = value;
             progressBar.SetValue(currentHP, maxHP);
         }
     }

@@ -26,7 +26,7 @@ public class GalaxyEnemyShooting : MonoBehaviour
 
     void Update()
     {
-        if (bulletInfos == null || Time.time < nextShotTime)
+        if (Time.time < nextShotTime)
             return;
         nextShotTime = Time.time + coolDown;
         BulletInfo info = bulletInfos[randomBulletIndex[Random.Range(0, randomBulletIndex.Length)]];

@@ -11,8 +11,6 @@ public enum ModeState
 /// </summary>
 public class GameStatistics : PersistentSingleton<GameStatistics>
 {
-    private const string CoinsKey = "GALAXY_SHOOTER_COINS";
-
     public ModeState mode;
     /// <summary>
     /// 0 is normal; 1 and 2 raise the boss HP.
@@ -26,11 +24,11 @@ public class GameStatistics : PersistentSingleton<GameStatistics>
 
     public int GetTotalGem()
     {
-        return SaveInfoController.Instance.GetGameInfoWithInteger(CoinsKey);
+        return SaveInfoController.Instance.GetGameInfoWithInteger("GALAXY_SHOOTER_COINS");
     }
 
     public void PlusTotalGem(int delta)
     {
-        SaveInfoController.Instance.SaveGameInfoWithInteger(CoinsKey, GetTotalGem() + delta);
+        SaveInfoController.Instance.SaveGameInfoWithInteger("GALAXY_SHOOTER_COINS", GetTotalGem() + delta);
     }
 }

@@ -5,12 +5,10 @@ using UnityEngine;
 /// </summary>
 public class SaveInfoController : PersistentSingleton<SaveInfoController>
 {
-    private const string PlayerUnlockKey = "PlayerUnLock_";
-
     public int GetGameInfoWithInteger(string key)
     {
         // Every ship but the first (kind 0) is locked (-1) until it is bought.
-        int defaultValue = key.StartsWith(PlayerUnlockKey) && key != PlayerUnlockKey + "0" ? -1 : 0;
+        int defaultValue = key.StartsWith("PlayerUnLock_") && key != "PlayerUnLock_0" ? -1 : 0;
         return PlayerPrefs.GetInt(key, defaultValue);
     }
 

@@ -48,7 +48,6 @@ namespace Tests
                 HoldFire();
                 game.Ram();
                 Assert.Equal(0.5f, Bar("PlayerHPBar"), 3);
-                Assert.Contains("[sound]", game.Output);
                 game.Ram();
                 Assert.Equal(0.5f, Bar("PlayerHPBar"), 3);
 

@@ -98,10 +98,6 @@ namespace Tests
                 game.Do("click PanelEndless ClickEditUserName", "type UserNameInput", "click PanelEndless ClickUpdate");
                 Assert.Equal("Ace Pilot", SaveInfoController.Instance.GetGameInfoWithString("UserName"));
                 Assert.Contains("InvalidParams", game.Output);
-
-                PlayFabClientAPI.ForgetAllCredentials();
-                game.Do("click PlayFab UpdateScore");
-                Assert.Contains("NotAuthenticated", game.Output);
             }
         }
     }

@@ -35,8 +35,6 @@ namespace ZenveZa
 
         public static void SpawnExplosion(GameObject prefab, Vector3 position, Quaternion rotation)
         {
-            if (prefab == null)
-                return;
             Object.Destroy(Object.Instantiate(prefab, position, rotation), explosionLifeTime);
         }
 
@@ -56,7 +54,7 @@ namespace ZenveZa
                 action();
                 count--;
             }
-            return Observable.Interval(TimeSpan.FromSeconds(timeSec)).Take(Math.Max(0, count))
+            return Observable.Interval(TimeSpan.FromSeconds(timeSec)).Take(count)
                 .Subscribe(x => action(), compeleteAction).AddTo(owner);
         }
 

@@ -8,7 +8,6 @@ namespace ZenveZa
     {
         Playing,
         Win,
-        GameComplete,
         Lose
     }
 

@@ -27,7 +27,7 @@ namespace ZenveZa
             isRunning = true;
         }
 
-        protected virtual void Update()
+        void Update()
         {
             if (isRunning && enemyRemain <= 0)
             {

@@ -14,7 +14,7 @@ namespace DG.Tweening
 
     public enum Ease { Unset, Linear, InQuart, OutQuad, OutBack }
 
-    public enum LogBehaviour { Default, Verbose, ErrorsOnly }
+    public enum LogBehaviour { }
 
     public class Tween
     {
@@ -111,7 +111,7 @@ namespace DG.Tweening
 
     public static class TweenExtensions
     {
-        public static void Kill(this Tween t, bool complete = false)
+        public static void Kill(this Tween t)
         {
             t.active = false;
         }

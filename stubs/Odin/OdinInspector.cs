@@ -4,7 +4,7 @@ using System;
 
 namespace Sirenix.OdinInspector
 {
-    public enum ButtonSizes { Small, Medium, Large }
+    public enum ButtonSizes { Small }
 
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
     public sealed class DisplayAsStringAttribute : Attribute
@@ -14,7 +14,7 @@ namespace Sirenix.OdinInspector
     [AttributeUsage(AttributeTargets.Method)]
     public sealed class ButtonAttribute : Attribute
     {
-        public ButtonAttribute(ButtonSizes size = ButtonSizes.Small)
+        public ButtonAttribute(ButtonSizes size)
         {
         }
     }

@@ -10,9 +10,9 @@ public class OneSignal
 {
     public delegate void NotificationOpened(OSNotificationOpenedResult result);
 
-    public enum OSInFocusDisplayOption { None, InAppAlert, Notification }
+    public enum OSInFocusDisplayOption { Notification }
 
-    public static OSInFocusDisplayOption inFocusDisplayType = OSInFocusDisplayOption.InAppAlert;
+    public static OSInFocusDisplayOption inFocusDisplayType;
 
     public static UnityBuilder StartInit(string appID, string googleProjectNumber = null)
     {
@@ -22,11 +22,9 @@ public class OneSignal
     public class UnityBuilder
     {
         internal string appID;
-        internal NotificationOpened opened;
 
         public UnityBuilder HandleNotificationOpened(NotificationOpened inNotificationOpenedDelegate)
         {
-            opened = inNotificationOpenedDelegate;
             return this;
         }
 

@@ -38,12 +38,6 @@ namespace PlayFab
         private static readonly List<Account> accounts = new List<Account>();
         private static Account current;
 
-        /// <summary>Logs out, as a new install of the app would be.</summary>
-        public static void ForgetAllCredentials()
-        {
-            current = null;
-        }
-
         public static void LoginWithAndroidDeviceID(LoginWithAndroidDeviceIDRequest request, Action<LoginResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null)
         {
             if (!byDevice.TryGetValue(request.AndroidDeviceId ?? string.Empty, out Account account))

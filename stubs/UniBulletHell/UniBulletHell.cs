@@ -142,11 +142,6 @@ public class UbhObjectPool : MonoBehaviour
         if (bullet == null || !bullet.inUse)
             return;
         bullet.inUse = false;
-        if (destroy)
-        {
-            Destroy(bullet.gameObject);
-            return;
-        }
         bullet.gameObject.SetActive(false);
         released.Add(bullet);
     }

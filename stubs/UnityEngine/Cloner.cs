@@ -11,7 +11,7 @@ namespace UnityEngine
 {
     internal static class Cloner
     {
-        internal static Object Clone(Object original, Vector3? position, Quaternion? rotation, Transform parent)
+        internal static Object Clone(Object original, Vector3 position, Quaternion rotation, Transform parent)
         {
             GameObject source = original as GameObject ?? ((Component)original).gameObject;
             var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
@@ -22,16 +22,12 @@ namespace UnityEngine
                 foreach (KeyValuePair<Object, Object> pair in map)
                 {
                     if (pair.Key is Component from && !(from is Transform))
-                    {
                         CopyFields(from, pair.Value, map, 0);
-                        if (from is Behaviour b)
-                            ((Behaviour)pair.Value).enabled = b.enabled;
-                    }
                 }
                 copy.name = source.name + "(Clone)";
                 copy.transform.SetParent(parent, false);
-                copy.transform.position = position ?? source.transform.position;
-                copy.transform.rotation = rotation ?? source.transform.rotation;
+                copy.transform.position = position;
+                copy.transform.rotation = rotation;
             }
             finally
             {

@@ -85,7 +85,7 @@ namespace UnityEngine
 
         public static void SendApplicationPause(bool paused)
         {
-            foreach (MonoBehaviour b in Behaviours().Where(b => b.isActiveAndEnabled))
+            foreach (MonoBehaviour b in Behaviours().Where(b => b.gameObject.activeInHierarchy))
                 Send(b, "OnApplicationPause", paused);
         }
 
@@ -145,10 +145,10 @@ namespace UnityEngine
             inFrame = true;
             try
             {
-                MonoBehaviour[] live = Behaviours().Where(b => b.isActiveAndEnabled).ToArray();
+                MonoBehaviour[] live = Behaviours().Where(b => b.gameObject.activeInHierarchy).ToArray();
                 foreach (MonoBehaviour b in live)
                 {
-                    if (!b.started && b.isActiveAndEnabled)
+                    if (!b.started && b.gameObject.activeInHierarchy)
                     {
                         b.started = true;
                         Send(b, "Start");
@@ -157,7 +157,7 @@ namespace UnityEngine
                 Hook(BeforeUpdate);
                 foreach (MonoBehaviour b in live)
                 {
-                    if (b.isActiveAndEnabled)
+                    if (b.gameObject.activeInHierarchy)
                         Send(b, "Update");
                 }
                 RunInvokes();
@@ -252,7 +252,7 @@ namespace UnityEngine
                 b.awoken = true;
                 Send(b, "Awake");
             }
-            if (b.enabled && !b.onEnabled && !b.destroyed && b.gameObject.activeInHierarchy)
+            if (!b.onEnabled && !b.destroyed && b.gameObject.activeInHierarchy)
             {
                 b.onEnabled = true;
                 Send(b, "OnEnable");
@@ -287,17 +287,6 @@ namespace UnityEngine
                         StopCoroutines(b);
                     }
                 }
-            }
-        }
-
-        internal static void EnabledChanged(Behaviour behaviour)
-        {
-            if (behaviour is MonoBehaviour b && b.gameObject.activeInHierarchy && b.awoken)
-            {
-                if (b.enabled)
-                    Activate(b);
-                else
-                    Deactivate(b);
             }
         }
 
@@ -432,7 +421,7 @@ namespace UnityEngine
             CircleCollider2D[] colliders = Objects.ToArray()
                 .Where(go => go.activeInHierarchy)
                 .SelectMany(go => go.components.OfType<CircleCollider2D>())
-                .Where(c => c.enabled && !c.destroyed).ToArray();
+                .Where(c => !c.destroyed).ToArray();
             var now = new HashSet<(CircleCollider2D, CircleCollider2D)>();
             for (int i = 0; i < colliders.Length; i++)
             {
@@ -463,7 +452,7 @@ namespace UnityEngine
                 return;
             foreach (Component c in self.gameObject.components.ToArray())
             {
-                if (c is MonoBehaviour b && b.isActiveAndEnabled)
+                if (c is MonoBehaviour b && b.gameObject.activeInHierarchy)
                     Send(b, "OnTriggerEnter2D", other);
             }
         }

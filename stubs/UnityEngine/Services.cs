@@ -17,12 +17,10 @@ namespace UnityEngine
         public static float timeScale = 1f;
         public static float time { get { return (float)scaled; } }
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float realtimeSinceStartup { get { return (float)real; } }
 
         internal static void Advance(float frame)
         {
-            unscaledDeltaTime = frame;
             deltaTime = frame * timeScale;
             real += frame;
             scaled += deltaTime;
@@ -31,7 +29,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             scaled = real = 0;
-            deltaTime = unscaledDeltaTime = 0f;
+            deltaTime = 0f;
             timeScale = 1f;
         }
     }
@@ -73,7 +71,7 @@ namespace UnityEngine
         }
     }
 
-    public enum KeyCode { None = 0, Escape = 27 }
+    public enum KeyCode { Escape = 27 }
 
     /// <summary>The pointer is in world units, as there is no camera.</summary>
     public static class Input
@@ -127,7 +125,7 @@ namespace UnityEngine
         public static void SetInt(string key, int value) { Set(key, JsonSerializer.SerializeToElement(value)); }
         public static void SetString(string key, string value) { Set(key, JsonSerializer.SerializeToElement(value)); }
 
-        public static void Save()
+        private static void Save()
         {
             if (file != null)
                 File.WriteAllText(file, JsonSerializer.Serialize(values.OrderBy(p => p.Key).ToDictionary(p => p.Key, p => p.Value)));
