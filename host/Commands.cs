@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -15,7 +14,7 @@ namespace Host
     /// </summary>
     public static class Commands
     {
-        public const string Help = "commands: wait SECONDS | click OBJECT METHOD [ARG] | type OBJECT TEXT | tap [X Y] | press X Y | release | back | background | foreground | show";
+        public const string Help = "commands: wait SECONDS | click BUTTON | type INPUT TEXT | tap [X Y] | press X Y | release | back | background | foreground | show";
 
         public static void Execute(string line)
         {
@@ -40,12 +39,12 @@ namespace Host
                     EngineLoop.Run(Number(words[1]));
                     break;
                 case "click":
-                    Click(words[1], words[2], words.Length > 3 ? words[3] : null);
+                    Click(words[1]);
                     break;
                 case "type":
-                    InputField field = Find(words[1])?.GetComponent<InputField>();
+                    InputField field = OnScreen<InputField>(words[1]);
                     if (field == null)
-                        Console.WriteLine("No input field '" + words[1] + "'");
+                        Console.WriteLine("No input field '" + words[1] + "' on screen");
                     else
                         field.text = line.Substring(line.IndexOf(words[1], 4, StringComparison.Ordinal) + words[1].Length).Trim();
                     break;
@@ -84,33 +83,28 @@ namespace Host
             return float.Parse(word, CultureInfo.InvariantCulture);
         }
 
-        /// <summary>What a button's OnClick does: calls the public method on the object or one of its components.</summary>
-        private static void Click(string objectName, string methodName, string argument)
+        /// <summary>A tap on a button on screen: runs its onClick as the scene wired it.</summary>
+        private static void Click(string name)
         {
-            GameObject go = Find(objectName);
-            if (go == null)
+            Button button = OnScreen<Button>(name);
+            if (button == null)
             {
-                Console.WriteLine("No object '" + objectName + "'");
+                Console.WriteLine("No button '" + name + "' on screen");
                 return;
             }
-            foreach (object target in new object[] { go }.Concat(go.GetComponents<Component>()))
+            try
             {
-                MethodInfo method = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
-                    .FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == (argument == null ? 0 : 1));
-                if (method == null)
-                    continue;
-                object[] args = argument == null ? null : new[] { Convert.ChangeType(argument, method.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) };
-                try
-                {
-                    method.Invoke(target, args);
-                }
-                catch (TargetInvocationException e)
-                {
-                    Debug.LogError(e.InnerException.GetType().Name + " in " + methodName + ": " + e.InnerException.Message);
-                }
-                return;
+                button.onClick.Invoke();
             }
-            Console.WriteLine("'" + objectName + "' has no method '" + methodName + "'");
+            catch (Exception e)
+            {
+                Debug.LogError(e.GetType().Name + " in " + name + ": " + e.Message);
+            }
+        }
+
+        private static T OnScreen<T>(string name) where T : Component
+        {
+            return UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(c => c.name == name);
         }
 
         /// <summary>An object of the scene by name, active ones first; prefabs are not in the scene.</summary>
@@ -130,11 +124,14 @@ namespace Host
             GalaxyGameManager manager = UnityEngine.Object.FindObjectOfType<GalaxyGameManager>();
             string state = manager != null ? " | battle " + manager.CurrentGameState.Value : string.Empty;
             Console.WriteLine("scene " + SceneManager.GetActiveScene().name + state);
+            if (manager != null)
+                ShowBattle();
             foreach (GameObject go in SceneObjects().Where(go => go.activeInHierarchy))
             {
                 foreach (Component c in go.GetComponents<Component>())
                 {
-                    string shown = c is Text text && text.text.Length > 0 ? "\"" + text.text + "\""
+                    string shown = c is Button ? "button"
+                        : c is Text text && text.text.Length > 0 ? "\"" + text.text + "\""
                         : c is InputField input ? "input \"" + input.text + "\""
                         : c is ProgressBarPro bar ? "bar " + bar.Value.ToString("0.00", CultureInfo.InvariantCulture)
                         : c is Image image ? "image fill " + image.fillAmount.ToString("0.00", CultureInfo.InvariantCulture)
@@ -143,6 +140,27 @@ namespace Host
                         Console.WriteLine("  " + go.name + ": " + shown);
                 }
             }
+        }
+
+        /// <summary>What flies on the battlefield, in world units.</summary>
+        private static void ShowBattle()
+        {
+            foreach (GalaxyPlayerState ship in UnityEngine.Object.FindObjectsOfType<GalaxyPlayerState>())
+                Console.WriteLine("  ship " + ship.name + " at " + At(ship));
+            foreach (GalaxyWingMan wingman in UnityEngine.Object.FindObjectsOfType<GalaxyWingMan>())
+                Console.WriteLine("  wingman " + wingman.name + " at " + At(wingman));
+            foreach (BaseEnemy enemy in LevelManager.aliveEnemy)
+                Console.WriteLine("  enemy " + enemy.name + " at " + At(enemy) + " hp " + enemy.currentHP);
+            foreach (SgkItem item in UnityEngine.Object.FindObjectsOfType<SgkItem>())
+                Console.WriteLine("  item " + item.itemName + " at " + At(item));
+            SgkBullet[] bullets = UnityEngine.Object.FindObjectsOfType<SgkBullet>();
+            Console.WriteLine("  bullets in flight: player " + bullets.Count(b => b.tag == "PlayerBullet") + ", enemy " + bullets.Count(b => b.tag == "EnemyBullet"));
+        }
+
+        private static string At(Component c)
+        {
+            Vector3 p = c.transform.position;
+            return "(" + p.x.ToString("0.0", CultureInfo.InvariantCulture) + ", " + p.y.ToString("0.0", CultureInfo.InvariantCulture) + ")";
         }
     }
 }

@@ -12,8 +12,7 @@ namespace Host
     {
         public static int Main(string[] args)
         {
-            int prefs = Array.IndexOf(args, "--prefs");
-            Start(prefs >= 0 && prefs + 1 < args.Length ? args[prefs + 1] : null);
+            Start(Option(args, "--prefs"), Array.IndexOf(args, "--offline") >= 0, Option(args, "--server"));
             Console.WriteLine(Commands.Help);
             string line;
             while (!EngineLoop.QuitRequested && (line = Console.ReadLine()) != null)
@@ -25,11 +24,22 @@ namespace Host
             return 0;
         }
 
-        /// <summary>A fresh start: the device's saved data from the file, if any, then Boot.</summary>
-        public static void Start(string prefsFile)
+        private static string Option(string[] args, string name)
+        {
+            int at = Array.IndexOf(args, name);
+            return at >= 0 && at + 1 < args.Length ? args[at + 1] : null;
+        }
+
+        /// <summary>
+        /// A fresh start: the device's saved data from the file, if any, its network, the game
+        /// server's accounts from their file, if any, then Boot.
+        /// </summary>
+        public static void Start(string prefsFile, bool offline = false, string serverFile = null)
         {
             EngineLoop.Reset();
             PlayerPrefs.UseFile(prefsFile);
+            EngineLoop.SetOffline(offline);
+            PlayFab.PlayFabServer.UseFile(serverFile);
             Scenes.Register();
             SceneManager.LoadScene("Boot");
         }

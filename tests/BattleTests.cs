@@ -16,7 +16,7 @@ namespace Tests
         {
             using (var game = new Game(("UltimateItemCount", 99)))
             {
-                game.Do("click Home ClickStory", "wait 1", "click SceneLoader LoadLevel Level1", "wait 0.5");
+                game.Do("click ButtonStory", "wait 1", "click ButtonLevel1", "wait 0.5");
                 Assert.Equal(GameState.Ready, State);
                 game.Wait(0.7f);
                 Assert.Equal(GameState.Battle, State);
@@ -37,9 +37,29 @@ namespace Tests
         }
 
         [Fact]
+        public void ShowListsTheBattlefieldAndPressMovesTheShipThere()
+        {
+            using (var game = new Game())
+            {
+                game.Story();
+                game.Do("show");
+                Assert.Matches(@"  ship Player at \(0\.0, -4\.0\)\n  wingman Wingman at \(", game.Output);
+                Assert.Matches(@"  enemy Enemy1\(Clone\) at \(-?\d+\.\d, -?\d+\.\d\) hp [1-9]", game.Output);
+                Assert.Matches(@"  bullets in flight: player [1-9]\d*, enemy \d+", game.Output);
+
+                game.Do("click ButtonWatchVideo", "click GameManager SetGameState Battle", "press 2 -4", "wait 2", "show");
+                Assert.Contains("No button 'ButtonWatchVideo' on screen", game.Output);
+                Assert.Contains("No button 'GameManager' on screen", game.Output);
+                Assert.Contains("  ship Player at (2.0, -4.0)", game.Output);
+                Assert.Matches(@"  item \w+ at \(-?\d+\.\d, -?\d+\.\d\)", game.Output);
+                Assert.Equal(GameState.Battle, State);
+            }
+        }
+
+        [Fact]
         public void DamageShieldAndDeathLeadToTheLosePanel()
         {
-            using (var game = new Game(("ProtectedItemCount", 1)))
+            using (var game = new Game(true, ("ProtectedItemCount", 1)))
             {
                 game.Story();
                 Assert.True(QuickPlayer.Attack.LockShot);
@@ -52,7 +72,7 @@ namespace Tests
                 Assert.Equal(0.5f, Bar("PlayerHPBar"), 3);
 
                 game.Wait(0.6f);
-                game.Do("click UI ClickButtonShield", "click UI ClickButtonShield");
+                game.Do("click ButtonShield", "click ButtonShield");
                 Assert.True(Shown("Shield"));
                 Assert.Equal("0", Text("ShieldCount"));
                 Assert.Equal(0, SaveInfoController.Instance.GetGameInfoWithInteger("ProtectedItemCount"));
@@ -76,10 +96,9 @@ namespace Tests
             }
         }
 
-        /// <summary>With a video to watch, the ship is rammed twice: a death.</summary>
-        private static void DieWithAVideoAvailable(Game game)
+        /// <summary>The ship is rammed twice: a death.</summary>
+        private static void Die(Game game)
         {
-            IronSource.Agent.MakeRewardedVideoAvailableForTest();
             game.Wait(0.6f);
             game.Ram();
             game.Wait(0.6f);
@@ -92,16 +111,16 @@ namespace Tests
             using (var game = new Game())
             {
                 game.Story();
-                DieWithAVideoAvailable(game);
+                Die(game);
                 Assert.Equal(GameState.ShowVideo, State);
                 Assert.True(Shown("PanelShowVideo"));
 
-                game.Do("click GameManager ClickWatchVideo", "wait 0.3");
+                game.Do("click ButtonWatchVideo", "wait 0.3");
                 Assert.False(Shown("PanelShowVideo"));
                 Assert.Equal(GameState.Battle, State);
                 Assert.Equal(1f, Bar("PlayerHPBar"));
                 HoldFire();
-                DieWithAVideoAvailable(game);
+                Die(game);
                 Assert.Equal(GameState.EndAnimationGameOver, State);
             }
         }
@@ -112,8 +131,8 @@ namespace Tests
             using (var game = new Game())
             {
                 game.Story();
-                DieWithAVideoAvailable(game);
-                game.Do("click GameManager ClickDeclineVideo", "wait 2");
+                Die(game);
+                game.Do("click ButtonDeclineVideo", "wait 2");
                 Assert.False(Shown("PanelShowVideo"));
                 Assert.Equal(GameState.GameOver, State);
                 Assert.True(Shown("PanelLose"));
@@ -127,7 +146,7 @@ namespace Tests
             {
                 game.Story();
                 game.Wait(1f);
-                game.Do("click UI ClickButtonBigBomb");
+                game.Do("click ButtonBigBomb");
                 PickUpAll(game);
                 Assert.True(Get<UbhShotCtrl>("Gun2").shooting);
                 Assert.False(Get<UbhShotCtrl>("Gun1").shooting);
@@ -137,7 +156,7 @@ namespace Tests
 
                 while (Get<GalaxyTurnManager>("Turn1b").enemyList.Count < 2)
                     EngineLoop.Step();
-                game.Do("click UI ClickButtonBigBomb");
+                game.Do("click ButtonBigBomb");
                 PickUpAll(game);
                 Assert.Equal(5, SgkSingleton<GalaxyLevelConfig>.Instance.CurrentPlayerWeaponLine);
                 game.Wait(5.1f);
@@ -165,14 +184,14 @@ namespace Tests
                 HoldFire();
                 game.Wait(1f);
                 Assert.True(LevelManager.aliveEnemy.Count > 1);
-                game.Do("click UI ClickButtonBigBomb");
+                game.Do("click ButtonBigBomb");
                 Assert.Empty(LevelManager.aliveEnemy);
                 Assert.Equal("0", Text("BigBombCount"));
                 Assert.Equal(0, SaveInfoController.Instance.GetGameInfoWithInteger("UltimateItemCount"));
                 Assert.Contains("[sound] play BigBomb", game.Output);
 
                 game.Wait(0.6f);
-                game.Do("click UI ClickButtonBigBomb");
+                game.Do("click ButtonBigBomb");
                 Assert.NotEmpty(LevelManager.aliveEnemy);
             }
         }
@@ -192,7 +211,7 @@ namespace Tests
                 {
                     game.Wait(1f);
                     if (!Shown("BossHPBar"))
-                        game.Do("click UI ClickButtonBigBomb");
+                        game.Do("click ButtonBigBomb");
                 }
                 Assert.Equal(maxHP, SgkSingleton<GalaxyBossUIHP>.Instance.maxHP);
                 game.Wait(2.5f);
@@ -216,7 +235,7 @@ namespace Tests
 
                 for (int i = 0; i < 10 && Get<GalaxyTurnManager>("BossTurn3").enemyList.Count == 0; i++)
                 {
-                    game.Do("click UI ClickButtonBigBomb");
+                    game.Do("click ButtonBigBomb");
                     game.Wait(1f);
                 }
                 GalaxyEnemy boss = (GalaxyEnemy)Get<GalaxyTurnManager>("BossTurn3").enemyList.Single();
@@ -231,7 +250,7 @@ namespace Tests
             using (var game = new Game())
             {
                 game.Story();
-                game.Do("click UI ClickPause");
+                game.Do("click ButtonPause");
                 Assert.True(Shown("PanelPause"));
                 Assert.Equal(0f, Time.timeScale);
                 Assert.Equal(SceneState.PAUSE, GalaxyAndroidBackButton.Instance.SceneState);
@@ -240,16 +259,16 @@ namespace Tests
                 Assert.Equal(1f, Time.timeScale);
                 game.Do("back");
                 Assert.True(Shown("PanelPause"));
-                game.Do("click PanelPause Resume", "background");
+                game.Do("click ButtonResume", "background");
                 Assert.True(Shown("PanelPause"));
                 game.Do("foreground");
                 Assert.True(Shown("PanelPause"));
 
-                game.Do("click PanelPause Restart", "wait 0.1");
+                game.Do("click ButtonRestart", "wait 0.1");
                 Assert.Equal(1f, Time.timeScale);
                 Assert.Equal(Host.Scenes.StoryLevel, Scene);
                 Assert.Equal(GameState.Ready, State);
-                game.Do("wait 1", "click UI ClickPause", "click PanelPause BackToMenu", "wait 0.1");
+                game.Do("wait 1", "click ButtonPause", "click ButtonMenu", "wait 0.1");
                 Assert.Equal("Home", Scene);
                 Assert.Equal(1f, Time.timeScale);
             }
@@ -260,7 +279,7 @@ namespace Tests
         {
             using (var game = new Game(("UltimateItemCount", 99)))
             {
-                game.Do("click Home ClickStory", "wait 1", "click SceneLoader LoadLevel Level1", "wait 0.3");
+                game.Do("click ButtonStory", "wait 1", "click ButtonLevel1", "wait 0.3");
                 Assert.False(Get<UbhShotCtrl>("WingmanGun").shooting);
                 game.Do("wait 1.5", "press 2 -2", "wait 1", "release", "wait 0.5");
                 Assert.Equal(GameState.Battle, State);
@@ -301,7 +320,7 @@ namespace Tests
                 GameObject first = QuickPlayer.gameObject;
                 Assert.IsType<SgkPlayerController>(QuickPlayer.Move);
                 Assert.IsType<GalaxyPlayerHP>(QuickPlayer.Health);
-                game.Do("click UI ClickPause", "click PanelPause Restart", "wait 0.1");
+                game.Do("click ButtonPause", "click ButtonRestart", "wait 0.1");
                 Assert.NotSame(first, QuickPlayer.gameObject);
                 Assert.Equal("Player", QuickPlayer.gameObject.tag);
             }

@@ -13,7 +13,7 @@ namespace Tests
         private static int ScoreThenDie(Game game)
         {
             game.Wait(1.2f);
-            game.Do("click UI ClickButtonBigBomb", "wait 0.1");
+            game.Do("click ButtonBigBomb", "wait 0.1");
             int score = LevelManagerCore.Score;
             Assert.True(score > 0);
             Assert.Equal("Score: " + score, Text("UserScore"));
@@ -31,10 +31,11 @@ namespace Tests
         [Fact]
         public void NotLoggedInTheRunEndsOnTheLocalScorePanel()
         {
-            using (var game = new Game(("UltimateItemCount", 1), ("EndlessHighscore", 5)))
+            using (var game = new Game(true, ("UltimateItemCount", 1), ("EndlessHighscore", 5)))
             {
                 game.Endless();
-                GameStatistics.Instance.isLoginPlayfab = false; // as when the login failed
+                Assert.False(GameStatistics.Instance.isLoginPlayfab);
+                Assert.Contains("ConnectionError", game.Output);
                 int score = ScoreThenDie(game);
                 game.Wait(1f);
                 Assert.True(Shown("PanelEndlessScore"));
@@ -63,7 +64,7 @@ namespace Tests
                     PlayFabClientAPI.UpdateUserTitleDisplayName(new UpdateUserTitleDisplayNameRequest { DisplayName = "Rival" + i }, null, null);
                     PlayFabClientAPI.UpdatePlayerStatistics(new UpdatePlayerStatisticsRequest { Statistics = new System.Collections.Generic.List<StatisticUpdate> { new StatisticUpdate { StatisticName = "EndlessScore", Value = 100000 + i } } }, null, null);
                 }
-                game.Do("click PanelEndless ClickReplay", "wait 1.7");
+                game.Do("click ButtonReplay", "wait 1.7");
                 Assert.Equal("EndlessBoss", Scene);
                 ScoreThenDie(game);
                 Assert.True(Shown("PanelEndless"));
@@ -72,7 +73,7 @@ namespace Tests
                 Assert.Equal(SaveInfoController.Instance.GetGameInfoWithString("UserName"), Text("Name5"));
                 Assert.Equal(Object("Row5").transform.localPosition.y, Object("Halo").transform.localPosition.y);
 
-                game.Do("click PanelEndless ClickHome", "wait 0.1");
+                game.Do("click ButtonHome", "wait 0.1");
                 Assert.Equal("Home", Scene);
             }
         }
@@ -80,22 +81,23 @@ namespace Tests
         [Fact]
         public void LoginGivesADefaultNameThatCanBeEditedButNotEmptied()
         {
-            using (var game = new Game())
+            using (var game = new Game(("UltimateItemCount", 1)))
             {
                 game.Endless();
                 string name = SaveInfoController.Instance.GetGameInfoWithString("UserName");
                 Assert.Matches("^Player[0-9A-F]{3}$", name);
                 Assert.True(GameStatistics.Instance.isLoginPlayfab);
+                ScoreThenDie(game);
 
-                game.Do("click PanelEndless ClickEditUserName");
+                game.Do("click ButtonEditName");
                 Assert.Equal(name, Get<UnityEngine.UI.InputField>("UserNameInput").text);
                 Assert.False(Object("BgLeaderBoard").activeSelf);
-                game.Do("type UserNameInput Ace Pilot", "click PanelEndless ClickUpdate");
+                game.Do("type UserNameInput Ace Pilot", "click ButtonUpdate");
                 Assert.Equal("Ace Pilot", SaveInfoController.Instance.GetGameInfoWithString("UserName"));
                 Assert.True(Object("BgLeaderBoard").activeSelf);
                 Assert.False(Object("PanelUpdateUserName").activeSelf);
 
-                game.Do("click PanelEndless ClickEditUserName", "type UserNameInput", "click PanelEndless ClickUpdate");
+                game.Do("click ButtonEditName", "type UserNameInput", "click ButtonUpdate");
                 Assert.Equal("Ace Pilot", SaveInfoController.Instance.GetGameInfoWithString("UserName"));
                 Assert.Contains("InvalidParams", game.Output);
             }

@@ -17,10 +17,15 @@ namespace Tests
         private readonly StringWriter output = new StringWriter();
         private readonly TextWriter console = Console.Out;
 
-        public Game(params (string key, int value)[] saved)
+        public Game(params (string key, int value)[] saved) : this(false, saved)
+        {
+        }
+
+        /// <summary>Offline, the device has no network: no ads, no game server.</summary>
+        public Game(bool offline, params (string key, int value)[] saved)
         {
             Console.SetOut(output);
-            Program.Start(null);
+            Program.Start(null, offline);
             foreach (var (key, value) in saved)
                 PlayerPrefs.SetInt(key, value);
             Wait(1f);
@@ -50,12 +55,12 @@ namespace Tests
         /// <summary>From Home through the map into the story level, until the battle has begun.</summary>
         public void Story()
         {
-            Do("click Home ClickStory", "wait 1", "click SceneLoader LoadLevel " + Scenes.StoryLevel, "wait 1.2");
+            Do("click ButtonStory", "wait 1", "click ButtonLevel1", "wait 1.2");
         }
 
         public void Endless()
         {
-            Do("click Home ClickSurviral", "wait 1.7");
+            Do("click ButtonEndless", "wait 1.7");
         }
 
         /// <summary>
@@ -86,7 +91,7 @@ namespace Tests
             {
                 Wait(0.6f);
                 if (LevelManager.aliveEnemy.Count > 0)
-                    Do("click UI ClickButtonBigBomb");
+                    Do("click ButtonBigBomb");
             }
         }
 

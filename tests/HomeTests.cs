@@ -30,9 +30,12 @@ namespace Tests
                 Assert.Equal(0f, Object("ButtonEndless").transform.localPosition.x, 3);
                 Assert.Equal(0f, Object("TextGalaxy").transform.position.x, 3);
 
-                game.Do("click Home ClickSetting", "click Home ClickRate", "click Home ClickLeaderBoard", "click Home ClickLeaderBoard");
+                game.Do("click ButtonSetting", "click ButtonRate", "click ButtonLeaderBoard", "click ButtonLeaderBoard");
                 Assert.False(Shown("ButtonStory"));
                 Assert.False(Shown("ButtonEndless"));
+                game.Do("click ButtonStory", "wait 1");
+                Assert.Equal("Home", Scene);
+                Assert.Contains("No button 'ButtonStory' on screen", game.Output);
                 Assert.Contains("[url] open market://details?id=com.os.free.galaxy.shooter.alien.war.shooting.game", game.Output);
                 Assert.Contains("[game services] init", game.Output);
                 Assert.Contains("[game services] show leaderboard", game.Output);
@@ -51,7 +54,7 @@ namespace Tests
                 game.Do("back");
                 Assert.False(Shown("PanelQuitGame"));
                 Assert.True(Shown("ButtonStory"));
-                game.Do("back", "click Home QuitGame");
+                game.Do("back", "click ButtonYes");
                 Assert.True(EngineLoop.QuitRequested);
             }
         }
@@ -76,12 +79,15 @@ namespace Tests
         {
             using (var game = new Game())
             {
-                game.Do("click Home ClickStory", "wait 0.3");
+                game.Do("click ButtonStory", "wait 0.3");
                 Assert.Equal("Home", Scene);
                 game.Do("wait 0.3");
                 Assert.Equal(ModeState.STORY, GameStatistics.Instance.mode);
                 Assert.Equal("MapChoose", Scene);
-                game.Do("click SceneLoader LoadLevel Home", "wait 0.5", "click Home ClickSurviral", "wait 0.6");
+            }
+            using (var game = new Game())
+            {
+                game.Do("click ButtonEndless", "wait 0.6");
                 Assert.Equal(ModeState.ENDLESS, GameStatistics.Instance.mode);
                 Assert.Equal("EndlessBoss", Scene);
             }
@@ -92,13 +98,13 @@ namespace Tests
         {
             using (var game = new Game(("MA_musicMute", 1), ("MA_sfxMute", 1)))
             {
-                game.Do("click Home ClickSetting");
+                game.Do("click ButtonSetting");
                 Assert.DoesNotContain("[sound] play HomeMusic", game.Output);
                 Assert.DoesNotContain("[sound] play Button_Click", game.Output);
             }
             using (var game = new Game())
             {
-                game.Do("click Home ClickSetting");
+                game.Do("click ButtonSetting");
                 Assert.Contains("[sound] play HomeMusic", game.Output);
                 Assert.Contains("[sound] play Button_Click", game.Output);
             }

@@ -18,7 +18,7 @@ namespace Tests
         /// <summary>The first enemy of the level, just spawned, with a counting action in its library.</summary>
         private static GalaxyEnemy FirstEnemy(Game game, out int[] count)
         {
-            game.Do("click Home ClickStory", "wait 1", "click SceneLoader LoadLevel Level1", "wait 1.02");
+            game.Do("click ButtonStory", "wait 1", "click ButtonLevel1", "wait 1.02");
             HoldFire();
             var enemy = (GalaxyEnemy)LevelManager.aliveEnemy.Single();
             int[] counter = count = new int[1];
@@ -101,7 +101,7 @@ namespace Tests
                 ProbeHumble humble = ProbeHumble.Instance;
                 Assert.Same(scoped, ProbeSingleton.Instance);
 
-                game.Do("click Home ClickStory", "wait 0.6");
+                game.Do("click ButtonStory", "wait 0.6");
                 Assert.True(scoped == null);
                 Assert.NotSame(scoped, ProbeSingleton.Instance);
                 Assert.Same(persistent, ProbePersistent.Instance);
@@ -140,7 +140,8 @@ namespace Tests
                 Assert.Null(owner.DoActionEveryTime(-1f, () => repeated++));
                 owner.DoActionEveryTime(0.2f, () => repeated++, () => completed++);
                 owner.Delay(0.5f, () => delayed++);
-                game.Do("click SceneLoader LoadLevel MapChoose", "wait 1");
+                UnityEngine.Object.Destroy(owner.gameObject);
+                game.Wait(1f);
                 Assert.Equal(3, repeated);
                 Assert.Equal(2, completed);
                 Assert.Equal(1, delayed);

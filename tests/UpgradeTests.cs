@@ -11,7 +11,7 @@ namespace Tests
     {
         private static void Open(Game game)
         {
-            game.Do("click PanelUpgrade SetActive true", "wait 0.5");
+            game.Do("click ButtonUpgrade", "wait 0.5");
         }
 
         [Fact]
@@ -26,7 +26,7 @@ namespace Tests
                 Assert.True(Shown("UpgradePlayer"));
                 Assert.False(Shown("BuyPlayer"));
 
-                game.Do("click ScrollSnap NextScreen", "wait 0.5");
+                game.Do("click ButtonNext", "wait 0.5");
                 Assert.Equal(1, GameStatistics.Instance.playerKind);
                 Assert.Equal("Hornet", Text("ShipName"));
                 Assert.True(Shown("BuyPlayer"));
@@ -36,7 +36,7 @@ namespace Tests
                 Assert.Equal("500", Text("GemToBuyPlayer"));
                 Assert.Equal(0.5f, Get<UnityEngine.UI.Image>("PowerStar2").fillAmount);
 
-                game.Do("click ScrollSnap PreviousScreen", "click ScrollSnap PreviousScreen");
+                game.Do("click ButtonPrevious", "click ButtonPrevious");
                 Assert.Equal(0, GameStatistics.Instance.playerKind);
             }
         }
@@ -47,14 +47,14 @@ namespace Tests
             using (var game = new Game(("GALAXY_SHOOTER_COINS", 10000)))
             {
                 Open(game);
-                game.Do("click PanelUpgrade UpgradePlayerLevel", "wait 0.5");
+                game.Do("click ButtonUpgradePlayer", "wait 0.5");
                 Assert.Equal(1, SaveInfoController.Instance.GetGameInfoWithInteger("PlayerCurrentLevel"));
                 Assert.Equal(9900, GameStatistics.Instance.GetTotalGem());
                 Assert.Equal("200", Text("PlayerUpgradePrice"));
                 Assert.Equal(0.2f, Bar("PlayerLevelBar"), 3);
                 Assert.Equal("9900", Text("GemText"));
 
-                game.Do("click PanelUpgrade UpgradeWingManMax", "wait 0.5");
+                game.Do("click ButtonUpgradeWingManMax", "wait 0.5");
                 Assert.Equal(5, SaveInfoController.Instance.GetGameInfoWithInteger("WingManCurrentLevel"));
                 Assert.Equal(9900 - 1550, GameStatistics.Instance.GetTotalGem());
                 Assert.Equal("Done", Text("WingManUpgradePrice"));
@@ -70,7 +70,7 @@ namespace Tests
             {
                 Open(game);
                 Assert.Equal("Done", Text("PlayerUpgradePrice"));
-                game.Do("click PanelUpgrade UpgradePlayerLevel", "click PanelUpgrade UpgradePlayerMax");
+                game.Do("click ButtonUpgradePlayer", "click ButtonUpgradePlayerMax");
                 Assert.Equal(10000, GameStatistics.Instance.GetTotalGem());
                 Assert.Equal(5, SaveInfoController.Instance.GetGameInfoWithInteger("PlayerCurrentLevel"));
             }
@@ -82,7 +82,7 @@ namespace Tests
             using (var game = new Game())
             {
                 Open(game);
-                game.Do("click PanelUpgrade UpgradePlayerLevel");
+                game.Do("click ButtonUpgradePlayer");
                 Assert.False(Shown("PanelUpgrade"));
                 Assert.True(Shown("PanelShop"));
                 Assert.Equal(0, SaveInfoController.Instance.GetGameInfoWithInteger("PlayerCurrentLevel"));
@@ -95,12 +95,12 @@ namespace Tests
             using (var game = new Game(("GALAXY_SHOOTER_COINS", 600)))
             {
                 Open(game);
-                game.Do("click ScrollSnap NextScreen", "click PanelUpgrade BuyPlayerByGem");
+                game.Do("click ButtonNext", "click ButtonBuyByGem");
                 Assert.Equal(100, GameStatistics.Instance.GetTotalGem());
                 Assert.True(Shown("UpgradePlayer"));
                 Assert.False(Shown("Lock1"));
 
-                game.Do("click SceneLoader LoadLevel Home", "wait 0.5");
+                game.Do("click ButtonEndless", "wait 1", "click ButtonPause", "click ButtonMenu", "wait 0.5");
                 Open(game);
                 Assert.Equal("Hornet", Text("ShipName"));
                 Assert.True(Shown("UpgradePlayer"));
@@ -114,13 +114,13 @@ namespace Tests
             using (var game = new Game())
             {
                 Open(game);
-                game.Do("click ScrollSnap NextScreen", "click PanelUpgrade ClickButtonBuy");
+                game.Do("click ButtonNext", "click ButtonBuy");
                 Assert.Contains("[purchase] packageship099: unpaid", game.Output);
                 Assert.Equal(-1, SaveInfoController.Instance.GetGameInfoWithInteger("PlayerUnLock_1"));
                 Assert.True(Shown("BuyPlayer"));
 
                 InAppPurchasing.CompleteNextPurchaseForTest();
-                game.Do("click PanelUpgrade ClickButtonBuy");
+                game.Do("click ButtonBuy");
                 Assert.Equal(1, SaveInfoController.Instance.GetGameInfoWithInteger("PlayerUnLock_1"));
                 Assert.False(Shown("BuyPlayer"));
                 Assert.Contains(FirebaseAnalytics.Events, e => e.StartsWith("buy_iap_event iap_pack_name_param=packageship099 iap_pack_value_param=0.99"));

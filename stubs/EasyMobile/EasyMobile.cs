@@ -25,7 +25,7 @@ namespace EasyMobile
 
     public static class InAppPurchasing
     {
-        private static bool completeNext;
+        internal static bool completeNext;
 
         public static event Action<IAPProduct> PurchaseCompleted;
         public static event Action<IAPProduct> PurchaseFailed;

@@ -1,11 +1,11 @@
-// Stand-in for the IronSource ad service, which can't be had here: no rewarded video is ever
-// available unless a test's own call makes one so; showing an available one reports its reward
+// Stand-in for the IronSource ad service, which can't be had here: a rewarded video is available
+// whenever the network is reachable and none while offline; showing one reports it and rewards it
 // through the callback the game registered.
 using System;
+using UnityEngine;
 
 public class IronSourcePlacement
 {
-    public string getRewardName() { return "Revive"; }
 }
 
 public static class IronSourceEvents
@@ -21,27 +21,19 @@ public static class IronSourceEvents
 public class IronSource
 {
     private static readonly IronSource agent = new IronSource();
-    private bool videoAvailable;
 
     public static IronSource Agent { get { return agent; } }
 
-    /// <summary>For tests only: makes one rewarded video available.</summary>
-    public void MakeRewardedVideoAvailableForTest()
-    {
-        videoAvailable = true;
-    }
-
     public bool isRewardedVideoAvailable()
     {
-        return videoAvailable;
+        return Application.internetReachability != NetworkReachability.NotReachable;
     }
 
     public void showRewardedVideo()
     {
-        Console.WriteLine("[ads] show rewarded video: " + (videoAvailable ? "watched" : "none available"));
-        if (!videoAvailable)
-            return;
-        videoAvailable = false;
-        IronSourceEvents.Reward();
+        bool available = isRewardedVideoAvailable();
+        Console.WriteLine("[ads] show rewarded video: " + (available ? "watched" : "none available"));
+        if (available)
+            IronSourceEvents.Reward();
     }
 }

@@ -1,14 +1,53 @@
-// Stand-in for the PlayFab game server, which can't be had here: a plain in-memory server that
-// never opens a connection. One account per device id, statistics keeping the last value sent,
-// display names of 3 to 25 characters, leaderboards sorted highest first; calls made before a
-// login answer with an error. Results arrive through the callbacks.
+// Stand-in for the PlayFab game server, which can't be had here: a plain server that never opens
+// a connection, in memory or in the file the host names. One account per device id, statistics
+// keeping the last value sent, display names of 3 to 25 characters, leaderboards sorted highest
+// first; calls made offline or before a login answer with an error. Results arrive through the
+// callbacks.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Text.Json;
 using PlayFab.ClientModels;
+using UnityEngine;
 
 namespace PlayFab
 {
+    /// <summary>
+    /// The server's accounts. With a file they are read from it and written back on each change,
+    /// as a JSON list: [{"PlayFabId": "A1B2C3", "DeviceId": "rival1", "DisplayName": "Rival1",
+    /// "Statistics": {"EndlessScore": 9000}}].
+    /// </summary>
+    public static class PlayFabServer
+    {
+        internal class Account
+        {
+            public string PlayFabId { get; set; }
+            public string DeviceId { get; set; }
+            public string DisplayName { get; set; }
+            public Dictionary<string, int> Statistics { get; set; } = new Dictionary<string, int>();
+        }
+
+        private static readonly JsonSerializerOptions options = new JsonSerializerOptions { WriteIndented = true, PropertyNameCaseInsensitive = true };
+        internal static List<Account> accounts = new List<Account>();
+        private static string file;
+
+        /// <summary>A fresh start of the app: nobody is logged in.</summary>
+        public static void UseFile(string path)
+        {
+            file = path;
+            PlayFabClientAPI.current = null;
+            if (path != null)
+                accounts = File.Exists(path) ? JsonSerializer.Deserialize<List<Account>>(File.ReadAllText(path), options) : new List<Account>();
+        }
+
+        internal static void Save()
+        {
+            if (file != null)
+                File.WriteAllText(file, JsonSerializer.Serialize(accounts, options));
+        }
+    }
+
     public static class PlayFabSettings
     {
         public static string TitleId;
@@ -27,29 +66,23 @@ namespace PlayFab
 
     public static class PlayFabClientAPI
     {
-        private class Account
-        {
-            public string PlayFabId;
-            public string DisplayName;
-            public readonly Dictionary<string, int> Statistics = new Dictionary<string, int>();
-        }
-
-        private static readonly Dictionary<string, Account> byDevice = new Dictionary<string, Account>();
-        private static readonly List<Account> accounts = new List<Account>();
-        private static Account current;
+        internal static PlayFabServer.Account current;
 
         public static void LoginWithAndroidDeviceID(LoginWithAndroidDeviceIDRequest request, Action<LoginResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null)
         {
-            if (!byDevice.TryGetValue(request.AndroidDeviceId ?? string.Empty, out Account account))
+            if (!Reachable(errorCallback))
+                return;
+            PlayFabServer.Account account = PlayFabServer.accounts.Find(a => a.DeviceId == request.AndroidDeviceId);
+            if (account == null)
             {
                 if (request.CreateAccount != true)
                 {
                     errorCallback?.Invoke(new PlayFabError { Error = "AccountNotFound", ErrorMessage = "User not found" });
                     return;
                 }
-                account = new Account { PlayFabId = Guid.NewGuid().ToString("N").Substring(0, 16).ToUpperInvariant() };
-                byDevice[request.AndroidDeviceId ?? string.Empty] = account;
-                accounts.Add(account);
+                account = new PlayFabServer.Account { PlayFabId = Guid.NewGuid().ToString("N").Substring(0, 16).ToUpperInvariant(), DeviceId = request.AndroidDeviceId };
+                PlayFabServer.accounts.Add(account);
+                PlayFabServer.Save();
             }
             current = account;
             Console.WriteLine("[playfab] login " + account.PlayFabId);
@@ -65,6 +98,7 @@ namespace PlayFab
                 current.Statistics[update.StatisticName] = update.Value;
                 Console.WriteLine("[playfab] statistic " + update.StatisticName + "=" + update.Value);
             }
+            PlayFabServer.Save();
             resultCallback?.Invoke(new UpdatePlayerStatisticsResult());
         }
 
@@ -79,6 +113,7 @@ namespace PlayFab
                 return;
             }
             current.DisplayName = name;
+            PlayFabServer.Save();
             Console.WriteLine("[playfab] display name " + name);
             resultCallback?.Invoke(new UpdateUserTitleDisplayNameResult { DisplayName = name });
         }
@@ -104,14 +139,24 @@ namespace PlayFab
 
         private static List<PlayerLeaderboardEntry> Board(string statistic)
         {
-            return accounts.Where(a => a.Statistics.ContainsKey(statistic))
+            return PlayFabServer.accounts.Where(a => a.Statistics.ContainsKey(statistic))
                 .OrderByDescending(a => a.Statistics[statistic])
                 .Select((a, i) => new PlayerLeaderboardEntry { PlayFabId = a.PlayFabId, DisplayName = a.DisplayName, StatValue = a.Statistics[statistic], Position = i })
                 .ToList();
         }
 
+        private static bool Reachable(Action<PlayFabError> errorCallback)
+        {
+            if (Application.internetReachability != NetworkReachability.NotReachable)
+                return true;
+            errorCallback?.Invoke(new PlayFabError { Error = "ConnectionError", ErrorMessage = "Failed to connect to the server" });
+            return false;
+        }
+
         private static bool LoggedIn(Action<PlayFabError> errorCallback)
         {
+            if (!Reachable(errorCallback))
+                return false;
             if (current != null)
                 return true;
             errorCallback?.Invoke(new PlayFabError { Error = "NotAuthenticated", ErrorMessage = "This API method requires a logged-in player" });

@@ -2,6 +2,7 @@
 // each play on the console), renderer and material offsets, 2D circle triggers, UI and UnityEvent.
 using System;
 using System.Collections.Generic;
+using UnityEngine.Events;
 
 namespace UnityEngine
 {
@@ -88,7 +89,15 @@ namespace UnityEngine.UI
 
     public class Text : Graphic
     {
-        public string text = string.Empty;
+        [SerializeField]
+        private string m_Text = string.Empty;
+
+        /// <summary>Null reads as empty, as in Unity.</summary>
+        public string text
+        {
+            get { return m_Text ?? string.Empty; }
+            set { m_Text = value; }
+        }
     }
 
     public class Image : Graphic
@@ -99,6 +108,12 @@ namespace UnityEngine.UI
     public class InputField : MonoBehaviour
     {
         public string text = string.Empty;
+    }
+
+    /// <summary>A click runs onClick, wired as the scene wires it.</summary>
+    public class Button : MonoBehaviour
+    {
+        public UnityEvent onClick = new UnityEvent();
     }
 }
 

@@ -89,6 +89,12 @@ namespace UnityEngine
                 Send(b, "OnApplicationPause", paused);
         }
 
+        /// <summary>Offline, Application.internetReachability is NotReachable.</summary>
+        public static void SetOffline(bool offline)
+        {
+            Application.internetReachability = offline ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
+        }
+
         /// <summary>Forgets everything: for a fresh start in the same process.</summary>
         public static void Reset()
         {
@@ -105,6 +111,7 @@ namespace UnityEngine
             QuitRequested = false;
             Time.Reset();
             Input.held = Input.pendingDown = Input.pendingEscape = false;
+            EasyMobile.InAppPurchasing.completeNext = false;
         }
 
         internal static void LoadScene(string name)

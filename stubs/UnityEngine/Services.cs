@@ -44,6 +44,7 @@ namespace UnityEngine
     public static class Application
     {
         public static bool isPlaying { get { return true; } }
+        public static NetworkReachability internetReachability { get; internal set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static int targetFrameRate = -1;
 
         public static void OpenURL(string url)
@@ -57,6 +58,8 @@ namespace UnityEngine
             EngineLoop.QuitRequested = true;
         }
     }
+
+    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork = 2 }
 
     public static class SystemInfo
     {
