@@ -30,6 +30,7 @@ public class GalaxyPlayerHP : APlayerHealth
     int damageWhenHitEnemy = 50;
 
     bool isPlayerCanBeHit = true;
+    bool isPlayerInGraceWindow;
     [SerializeField]
     float timeToBeHitAgain = .5f;
 
@@ -108,7 +109,7 @@ public class GalaxyPlayerHP : APlayerHealth
     void OnHit(int damage)
     {
         // Hits are ignored while shielded, outside Battle, or within the grace window after a hit.
-        if (!isPlayerCanBeHit)
+        if (!isPlayerCanBeHit || isPlayerInGraceWindow)
             return;
 
         SgkSingleton<GalaxyPlayerHitEffect>.Instance.PlayHitEffect();
@@ -145,9 +146,9 @@ public class GalaxyPlayerHP : APlayerHealth
     /// </summary>
     IEnumerator CoroutinePlayerCanBeHit()
     {
-        isPlayerCanBeHit = false;
+        isPlayerInGraceWindow = true;
         yield return new WaitForSeconds(timeToBeHitAgain);
-        isPlayerCanBeHit = true;
+        isPlayerInGraceWindow = false;
 
 
     }

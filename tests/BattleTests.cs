@@ -71,10 +71,10 @@ namespace Tests
                 game.Ram();
                 Assert.Equal(0.5f, Bar("PlayerHPBar"), 3);
 
-                game.Wait(0.6f);
                 game.Do("click ButtonShield", "click ButtonShield");
                 Assert.True(Shown("Shield"));
                 Assert.Equal("0", Text("ShieldCount"));
+                game.Wait(0.6f);
                 Assert.Equal(0, SaveInfoController.Instance.GetGameInfoWithInteger("ProtectedItemCount"));
                 game.Ram();
                 Assert.Equal(0.5f, Bar("PlayerHPBar"), 3);
@@ -114,10 +114,16 @@ namespace Tests
                 Die(game);
                 Assert.Equal(GameState.ShowVideo, State);
                 Assert.True(Shown("PanelShowVideo"));
+                game.Wait(0.6f);
+                game.Ram();
+                game.Wait(2f);
+                Assert.Equal(GameState.ShowVideo, State);
+                Assert.False(Shown("PanelLose"));
 
                 game.Do("click ButtonWatchVideo", "wait 0.3");
                 Assert.False(Shown("PanelShowVideo"));
                 Assert.Equal(GameState.Battle, State);
+                Assert.True(Shown("Player"));
                 Assert.Equal(1f, Bar("PlayerHPBar"));
                 HoldFire();
                 Die(game);
