@@ -64,17 +64,18 @@ namespace Tests
         }
 
         /// <summary>
-        /// The next alive enemy flies into the player's ship. The guns then stop shooting (what the
-        /// enemy drops may restart them), so that enemies stay alive for the next ram.
+        /// The player's ship is put onto the next alive enemy (its path or tween keeps moving it) for
+        /// two frames, and back. The guns then stop shooting (what the enemy drops may restart them),
+        /// so that enemies stay alive for the next ram.
         /// </summary>
         public void Ram()
         {
             for (int i = 0; i < 300 && LevelManager.aliveEnemy.Count == 0; i++)
                 EngineLoop.Step();
-            BaseEnemy enemy = LevelManager.aliveEnemy[0];
-            enemy.M_SplineMove.Stop();
-            enemy.transform.position = QuickPlayer.transform.position;
+            Vector3 at = QuickPlayer.transform.position;
+            QuickPlayer.transform.position = LevelManager.aliveEnemy[0].transform.position;
             EngineLoop.Step(2);
+            QuickPlayer.transform.position = at;
             HoldFire();
         }
 
