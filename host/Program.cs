@@ -12,7 +12,7 @@ namespace Host
     {
         public static int Main(string[] args)
         {
-            Start(Option(args, "--prefs"), Array.IndexOf(args, "--offline") >= 0, Option(args, "--server"));
+            Start(Option(args, "--prefs"), Array.IndexOf(args, "--offline") >= 0, Option(args, "--server"), Array.IndexOf(args, "--development") >= 0);
             Console.WriteLine(Commands.Help);
             string line;
             while (!EngineLoop.QuitRequested && (line = Console.ReadLine()) != null)
@@ -32,11 +32,12 @@ namespace Host
 
         /// <summary>
         /// A fresh start: the device's saved data from the file, if any, its network, the game
-        /// server's accounts from their file, if any, then Boot.
+        /// server's accounts from their file, if any, a player's or a development build, then Boot.
         /// </summary>
-        public static void Start(string prefsFile, bool offline = false, string serverFile = null)
+        public static void Start(string prefsFile, bool offline = false, string serverFile = null, bool development = false)
         {
             EngineLoop.Reset();
+            Debug.isDebugBuild = development;
             PlayerPrefs.UseFile(prefsFile);
             EngineLoop.SetOffline(offline);
             PlayFab.PlayFabServer.UseFile(serverFile);

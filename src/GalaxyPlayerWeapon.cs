@@ -17,6 +17,7 @@ public class GalaxyPlayerWeapon : MonoBehaviour
     private WeaponInfo currentWeaponInfo;
     private WeaponInfo maxInfo;
     private bool isMaxWeapon = false;
+    private int maxLineCount;
 
     void Start()
     {
@@ -112,8 +113,12 @@ public class GalaxyPlayerWeapon : MonoBehaviour
     }
     IEnumerator CoroutinePlayMaxLine()
     {
+        maxLineCount++;
         currentWeapon.UpdateWeaponInfo(maxInfo);
         yield return new WaitForSeconds(SgkSingleton<GalaxyLevelConfig>.Instance.WeaponSMaxCoolDownTime);
+        // A Max item picked up meanwhile keeps the max state until its own time is up.
+        if (--maxLineCount > 0)
+            yield break;
         isMaxWeapon = false;
         currentWeapon.UpdateWeaponInfo(currentWeaponInfo);
         currentWeapon.StartShot();

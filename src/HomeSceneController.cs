@@ -63,6 +63,9 @@ public class HomeSceneController : MonoBehaviour {
         // leave a handler on a destroyed object.
         GalaxyAndroidBackButton.PressBackButton += new Action(this.OnPressDeviceBackButton);
         GalaxyAndroidBackButton.Instance.isAvailableClickBack = true;
+        // Hack mode is for development builds only; a player's build never listens for the taps.
+        if (!Debug.isDebugBuild)
+            return;
         // Stream of frames that had a primary tap or click, checked once per Update.
         UniRx.IObservable<Unit> source = this.UpdateAsObservable().Where<Unit>((Func<Unit, bool>)(_ => Input.GetMouseButtonDown(0)));
         // Groups taps until 300 ms pass with no new tap, then keeps only bursts of 5 or more; five

@@ -119,6 +119,7 @@ public class PlayFabController : MonoBehaviour {
 
     private void OnGetEndlessSuccess(GetLeaderboardResult result) {
         Debug.Log((object)"Congratulations, you update Get LeaderBoard success!");
+        this.isInTopSix = false;
         // Positions are zero-based, so the shown rank is Position + 1.
         for (int index = 0; index < result.Leaderboard.Count; ++index) {
             this.usersNameText[index].text = result.Leaderboard[index].DisplayName;
@@ -132,8 +133,7 @@ public class PlayFabController : MonoBehaviour {
                 this.haloBG.GetComponent<Image>().DOColor(Color.white, this.durationColor).SetDelay<Tweener>(1f);
             }
         }
-        // isInTopSix is never reset, so after the player has been in the top six once, later
-        // refreshes skip the around-player request.
+        // Each refresh decides afresh whether the around-player rows are needed.
         if (!this.isInTopSix)
             this.GetEndlessLeaderboardAround();
         else

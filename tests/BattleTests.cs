@@ -62,9 +62,10 @@ namespace Tests
             using (var game = new Game(true, ("ProtectedItemCount", 1)))
             {
                 game.Story();
-                Assert.True(QuickPlayer.Attack.LockShot);
+                Assert.False(QuickPlayer.Attack.LockShot);
                 QuickPlayer.Attack.LockShot = true;
                 Assert.False(Get<UbhShotCtrl>("Gun1").shooting);
+                Assert.True(QuickPlayer.Attack.LockShot);
                 HoldFire();
                 game.Ram();
                 Assert.Equal(0.5f, Bar("PlayerHPBar"), 3);

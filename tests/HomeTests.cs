@@ -1,5 +1,6 @@
 using System.Linq;
 using Firebase.Analytics;
+using Host;
 using UnityEngine;
 using Xunit;
 using static Tests.Game;
@@ -60,10 +61,16 @@ namespace Tests
         }
 
         [Fact]
-        public void FiveQuickTapsSwitchHackModeAndFourDoNot()
+        public void FiveQuickTapsSwitchHackModeInADevelopmentBuildAndFourDoNot()
         {
             using (var game = new Game())
             {
+                game.Do("tap", "tap", "tap", "tap", "tap", "wait 0.5");
+                Assert.False(GameStatistics.Instance.hack);
+                Assert.Equal(0, GameStatistics.Instance.GetTotalGem());
+
+                Program.Start(null, development: true);
+                game.Wait(1f);
                 game.Do("tap", "tap", "tap", "tap", "wait 0.5");
                 Assert.False(GameStatistics.Instance.hack);
                 game.Do("tap", "tap", "tap", "tap", "tap", "wait 0.5");

@@ -10,9 +10,9 @@ namespace ZenveZa
         public UbhShotCtrl shotCtrl;
         public override bool LockShot
         {
-            get { return shotCtrl.shooting; }
+            get { return !shotCtrl.shooting; }
             // True stops firing and false starts it; the getter reads the controller's shooting
-            // flag, not a stored value.
+            // flag, not a stored value, so a controller that is not shooting reads as locked.
             set
             {
                 if (value)

@@ -12,6 +12,8 @@ namespace ZenveZa
 
         void Update()
         {
+            if (Player.transform == null)
+                return;
             Vector3 postion = Player.transform.position;
             postion.y -= 0.5f;
             // Follows half a unit below the player; at speed 20 and 60 fps it closes a third of

@@ -39,6 +39,8 @@ namespace UnityEngine
         public static void Log(object message) { Console.WriteLine(message); }
         public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Console.WriteLine("Error: " + message); }
+        /// <summary>A development build: set by the host's --development.</summary>
+        public static bool isDebugBuild { get; set; }
     }
 
     public static class Application
