@@ -46,9 +46,10 @@ namespace UniRx
         internal static readonly Subject<long> Frames = new Subject<long>();
 
         // Game time starts again at 0 when the engine is reset; the clock goes on from where it was.
-        private double start, last;
+        private double start, last = Time.time;
 
-        private GameTimeScheduler() : base(TimeSpan.Zero, Comparer<TimeSpan>.Default)
+        // First used part way through a game, the clock starts at that game time.
+        private GameTimeScheduler() : base(TimeSpan.FromSeconds(Time.time), Comparer<TimeSpan>.Default)
         {
             EngineLoop.BeforeUpdate += () => Frames.OnNext(EngineLoop.FrameCount);
             EngineLoop.AfterUpdate += () =>
