@@ -3,7 +3,6 @@ using EasyMobile;
 using ZenveZa;
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using UniRx;
 using UniRx.Triggers;
 using UnityEngine;
@@ -52,40 +51,38 @@ public class HomeSceneController : MonoBehaviour {
     private void Start() {
         Application.targetFrameRate = 60;
         // Moves in world space, unlike the local-space moves below, so endPosOfText is a world X.
-        this.textGalaxyTrans.DOMoveX(this.endPosOfText, 0.5f, false).SetEase<Tweener>(Ease.OutBack);
-        this.settingButtonTrans.DOLocalMoveY(this.endPosOfButtons, this.duration, false).SetEase<Tweener>(Ease.OutBack).SetDelay<Tweener>(0.0f);
-        this.rateButtonTrans.DOLocalMoveY(this.endPosOfButtons, this.duration, false).SetEase<Tweener>(Ease.OutBack).SetDelay<Tweener>(0.2f);
-        this.leaderBoardButtonTrans.DOLocalMoveY(this.endPosOfButtons, this.duration, false).SetEase<Tweener>(Ease.OutBack).SetDelay<Tweener>(0.4f);
-        this.buttonStoryTrans.DOLocalMoveX((float)this.endPosXButtonMode, this.durationButtonMode, false).SetEase<Tweener>(Ease.Linear).SetDelay<Tweener>(0.2f);
-        this.buttonSurviralTrans.DOLocalMoveX((float)this.endPosXButtonMode, this.durationButtonMode, false).SetEase<Tweener>(Ease.Linear).SetDelay<Tweener>(0.4f);
+        this.textGalaxyTrans.DOMoveX(this.endPosOfText, 0.5f).SetEase(Ease.OutBack);
+        this.settingButtonTrans.DOLocalMoveY(this.endPosOfButtons, this.duration).SetEase(Ease.OutBack).SetDelay(0.0f);
+        this.rateButtonTrans.DOLocalMoveY(this.endPosOfButtons, this.duration).SetEase(Ease.OutBack).SetDelay(0.2f);
+        this.leaderBoardButtonTrans.DOLocalMoveY(this.endPosOfButtons, this.duration).SetEase(Ease.OutBack).SetDelay(0.4f);
+        this.buttonStoryTrans.DOLocalMoveX(this.endPosXButtonMode, this.durationButtonMode).SetEase(Ease.Linear).SetDelay(0.2f);
+        this.buttonSurviralTrans.DOLocalMoveX(this.endPosXButtonMode, this.durationButtonMode).SetEase(Ease.Linear).SetDelay(0.4f);
         GalaxyAndroidBackButton.Instance.SetSceneState(SceneState.HOME);
         // Subscribes to a static event; OnDestroy must remove it, or a reloaded Home scene would
         // leave a handler on a destroyed object.
-        GalaxyAndroidBackButton.PressBackButton += new Action(this.OnPressDeviceBackButton);
+        GalaxyAndroidBackButton.PressBackButton += this.OnPressDeviceBackButton;
         GalaxyAndroidBackButton.Instance.isAvailableClickBack = true;
         // Hack mode is for development builds only; a player's build never listens for the taps.
         if (!Debug.isDebugBuild)
             return;
         // Stream of frames that had a primary tap or click, checked once per Update.
-        UniRx.IObservable<Unit> source = this.UpdateAsObservable().Where<Unit>((Func<Unit, bool>)(_ => Input.GetMouseButtonDown(0)));
+        UniRx.IObservable<Unit> source = this.UpdateAsObservable().Where(_ => Input.GetMouseButtonDown(0));
         // Groups taps until 300 ms pass with no new tap, then keeps only bursts of 5 or more; five
-        // quick taps fire once, and four or fewer are dropped.
-        UniRx.IObservable<IList<Unit>> observable = source.Buffer<Unit, Unit>(source.Throttle<Unit>(TimeSpan.FromMilliseconds(300.0))).Where<IList<Unit>>((Func<IList<Unit>, bool>)(xs => xs.Count >= 5));
-        // Each burst flips the test flag, so a second burst switches it back off.
-        Action<IList<Unit>> onNext = (Action<IList<Unit>>)(xs => {
+        // quick taps fire once, and four or fewer are dropped. AddTo ties the subscription to this
+        // component, so it ends when the object is destroyed.
+        source.Buffer(source.Throttle(TimeSpan.FromMilliseconds(300.0))).Where(xs => xs.Count >= 5).Subscribe(xs => {
+            // Each burst flips the test flag, so a second burst switches it back off.
             GameStatistics.Instance.hack = !GameStatistics.Instance.hack;
-            Debug.Log((object)GameStatistics.Instance.hack);
+            Debug.Log(GameStatistics.Instance.hack);
             if (GameStatistics.Instance.hack) {
-                MonoBehaviour.print((object)"You are in hack mode now! Be careful with your power!");
+                print("You are in hack mode now! Be careful with your power!");
                 // Writes a fixed coin amount only when switching on; switching off leaves the
                 // coins as they are.
                 SaveInfoController.Instance.SaveGameInfoWithInteger("GALAXY_SHOOTER_COINS", 500000);
             }
             else
-                MonoBehaviour.print((object)"You are back to normal mode! Good guy!");
-        });
-        // AddTo ties the subscription to this component, so it ends when the object is destroyed.
-        observable.Subscribe<IList<Unit>>(onNext).AddTo((Component)this);
+                print("You are back to normal mode! Good guy!");
+        }).AddTo(this);
     }
 
     public void ClickLeaderBoard() {
@@ -101,8 +98,8 @@ public class HomeSceneController : MonoBehaviour {
 
     public void ClickSetting() {
         GalaxySoundManager.Instance.PlaySound(SoundType.Button_Click);
-        ((Component)this.buttonStoryTrans).gameObject.SetActive(false);
-        ((Component)this.buttonSurviralTrans).gameObject.SetActive(false);
+        this.buttonStoryTrans.gameObject.SetActive(false);
+        this.buttonSurviralTrans.gameObject.SetActive(false);
         FirebaseLogger.LogButtonClick("home", "Setting");
     }
 
@@ -114,7 +111,7 @@ public class HomeSceneController : MonoBehaviour {
     }
 
     private void OnDestroy() {
-        GalaxyAndroidBackButton.PressBackButton -= new Action(this.OnPressDeviceBackButton);
+        GalaxyAndroidBackButton.PressBackButton -= this.OnPressDeviceBackButton;
     }
 
     private void ShowPopUpAskingQuitGame() {
@@ -122,15 +119,15 @@ public class HomeSceneController : MonoBehaviour {
         // instead of opening it again.
         GalaxyAndroidBackButton.Instance.SetSceneState(SceneState.POPUPASKING);
         this.panelPopUpQuitGame.SetActive(true);
-        ((Component)this.buttonStoryTrans).gameObject.SetActive(false);
-        ((Component)this.buttonSurviralTrans).gameObject.SetActive(false);
+        this.buttonStoryTrans.gameObject.SetActive(false);
+        this.buttonSurviralTrans.gameObject.SetActive(false);
     }
 
     public void HidePopUpQuitGame() {
         GalaxyAndroidBackButton.Instance.SetSceneState(SceneState.HOME);
         this.panelPopUpQuitGame.SetActive(false);
-        ((Component)this.buttonStoryTrans).gameObject.SetActive(true);
-        ((Component)this.buttonSurviralTrans).gameObject.SetActive(true);
+        this.buttonStoryTrans.gameObject.SetActive(true);
+        this.buttonSurviralTrans.gameObject.SetActive(true);
     }
 
     public void ClickButtonNoOnPopUpQuitGame() {
@@ -166,7 +163,7 @@ public class HomeSceneController : MonoBehaviour {
     }
 
     private IEnumerator CoroutineLoadLevelMapChoose() {
-        yield return (object)new WaitForSeconds(0.5f);
+        yield return new WaitForSeconds(0.5f);
         this.sceneLoader.LoadLevel("MapChoose");
     }
 
@@ -180,12 +177,12 @@ public class HomeSceneController : MonoBehaviour {
     }
 
     private IEnumerator CoroutineLoadLevelSurviral() {
-        yield return (object)new WaitForSeconds(0.5f);
+        yield return new WaitForSeconds(0.5f);
         this.sceneLoader.LoadLevel("EndlessBoss");
     }
 
     private void EffectOut() {
-        this.buttonStoryTrans.DOLocalMoveX((float)-this.startPosXButton, this.durationButtonMode, false).SetEase<Tweener>(Ease.Linear).SetDelay<Tweener>(0.0f);
-        this.buttonSurviralTrans.DOLocalMoveX((float)this.startPosXButton, this.durationButtonMode, false).SetEase<Tweener>(Ease.Linear).SetDelay<Tweener>(0.2f);
+        this.buttonStoryTrans.DOLocalMoveX(-this.startPosXButton, this.durationButtonMode).SetEase(Ease.Linear).SetDelay(0.0f);
+        this.buttonSurviralTrans.DOLocalMoveX(this.startPosXButton, this.durationButtonMode).SetEase(Ease.Linear).SetDelay(0.2f);
     }
 }
