@@ -2,7 +2,6 @@ using DG.Tweening;
 using PlayFab;
 using PlayFab.ClientModels;
 using ZenveZa;
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -40,15 +39,15 @@ public class PlayFabController : MonoBehaviour {
     public void ClickLogin() {
         // CreateAccount makes the first login on a device register a new account, so each device
         // gets its own player.
-        PlayFab.ClientModels.LoginWithAndroidDeviceIDRequest androidDeviceIdRequest = new PlayFab.ClientModels.LoginWithAndroidDeviceIDRequest() {
+        LoginWithAndroidDeviceIDRequest androidDeviceIdRequest = new LoginWithAndroidDeviceIDRequest() {
             AndroidDeviceId = SystemInfo.deviceUniqueIdentifier,
-            CreateAccount = new bool?(true)
+            CreateAccount = true
         };
-        PlayFab.PlayFabClientAPI.LoginWithAndroidDeviceID(androidDeviceIdRequest, new Action<LoginResult>(this.OnLoginSuccess), new Action<PlayFab.PlayFabError>(this.OnLoginFailure), (object)null, (Dictionary<string, string>)null);
+        PlayFabClientAPI.LoginWithAndroidDeviceID(androidDeviceIdRequest, this.OnLoginSuccess, this.OnLoginFailure);
     }
 
     private void OnLoginSuccess(LoginResult result) {
-        Debug.Log((object)"Congratulations, you made your first successful API call!");
+        Debug.Log("Congratulations, you made your first successful API call!");
         GameStatistics.Instance.isLoginPlayfab = true;
         // Leaderboard rows are matched against this id; it stays null until login succeeds.
         this.playfabID = result.PlayFabId;
@@ -58,67 +57,68 @@ public class PlayFabController : MonoBehaviour {
             this.UpdateUserName("Player" + this.playfabID.Substring(0, 3));
     }
 
-    private void OnLoginFailure(PlayFab.PlayFabError error) {
-        Debug.LogWarning((object)"Something went wrong with your first API call.  :(");
-        Debug.LogError((object)"Here's some debug information:");
-        Debug.LogError((object)error.GenerateErrorReport());
+    private void OnLoginFailure(PlayFabError error) {
+        Debug.LogWarning("Something went wrong with your first API call.  :(");
+        Debug.LogError("Here's some debug information:");
+        Debug.LogError(error.GenerateErrorReport());
         GameStatistics.Instance.isLoginPlayfab = false;
     }
 
     public void UpdateScore() {
-        PlayFab.ClientModels.StatisticUpdate statisticUpdate = new PlayFab.ClientModels.StatisticUpdate();
-        statisticUpdate.StatisticName = "EndlessScore";
-        // The server receives the current endless score; success then refreshes the leaderboard.
-        statisticUpdate.Value = GameStatistics.Instance.scoreOfEndless;
-        List<PlayFab.ClientModels.StatisticUpdate> statisticUpdateList = new List<PlayFab.ClientModels.StatisticUpdate>();
-        statisticUpdateList.Add(statisticUpdate);
-        PlayFab.ClientModels.UpdatePlayerStatisticsRequest statisticsRequest = new PlayFab.ClientModels.UpdatePlayerStatisticsRequest() {
-            Statistics = statisticUpdateList
+        UpdatePlayerStatisticsRequest statisticsRequest = new UpdatePlayerStatisticsRequest() {
+            Statistics = new List<StatisticUpdate>() {
+                new StatisticUpdate() {
+                    StatisticName = "EndlessScore",
+                    // The server receives the current endless score; success then refreshes the
+                    // leaderboard.
+                    Value = GameStatistics.Instance.scoreOfEndless
+                }
+            }
         };
-        PlayFab.PlayFabClientAPI.UpdatePlayerStatistics(statisticsRequest, new Action<UpdatePlayerStatisticsResult>(this.OnUpdateStatisticSuccess), new Action<PlayFab.PlayFabError>(this.OnUpdateStatisticFail), (object)null, (Dictionary<string, string>)null);
+        PlayFabClientAPI.UpdatePlayerStatistics(statisticsRequest, this.OnUpdateStatisticSuccess, this.OnUpdateStatisticFail);
     }
 
     private void OnUpdateStatisticSuccess(UpdatePlayerStatisticsResult result) {
-        Debug.Log((object)"Congratulations, you update statistic success!");
+        Debug.Log("Congratulations, you update statistic success!");
         this.GetEndlessLeaderboard();
     }
 
-    private void OnUpdateStatisticFail(PlayFab.PlayFabError error) {
-        Debug.LogWarning((object)"Something went wrong with your first API call.  :(");
-        Debug.LogError((object)"Here's some debug information:");
-        Debug.LogError((object)error.GenerateErrorReport());
+    private void OnUpdateStatisticFail(PlayFabError error) {
+        Debug.LogWarning("Something went wrong with your first API call.  :(");
+        Debug.LogError("Here's some debug information:");
+        Debug.LogError(error.GenerateErrorReport());
     }
 
     public void UpdateUserName(string userName) {
-        PlayFab.ClientModels.UpdateUserTitleDisplayNameRequest titleDisplayNameRequest = new PlayFab.ClientModels.UpdateUserTitleDisplayNameRequest() {
+        UpdateUserTitleDisplayNameRequest titleDisplayNameRequest = new UpdateUserTitleDisplayNameRequest() {
             DisplayName = userName
         };
-        PlayFab.PlayFabClientAPI.UpdateUserTitleDisplayName(titleDisplayNameRequest, new Action<UpdateUserTitleDisplayNameResult>(this.OnUpdateUserNameSuccess), new Action<PlayFab.PlayFabError>(this.OnUpdateUserNameFail), (object)null, (Dictionary<string, string>)null);
+        PlayFabClientAPI.UpdateUserTitleDisplayName(titleDisplayNameRequest, this.OnUpdateUserNameSuccess, this.OnUpdateUserNameFail);
     }
 
     private void OnUpdateUserNameSuccess(UpdateUserTitleDisplayNameResult result) {
-        Debug.Log((object)"Congratulations, you update Display Name success!");
+        Debug.Log("Congratulations, you update Display Name success!");
         // The saved key stops later logins from overwriting the name.
         SaveInfoController.Instance.SaveGameInfoWithString("UserName", result.DisplayName);
     }
 
-    private void OnUpdateUserNameFail(PlayFab.PlayFabError error) {
-        Debug.LogWarning((object)"Something went wrong with your first API call.  :(");
-        Debug.LogError((object)"Here's some debug information:");
-        Debug.LogError((object)error.GenerateErrorReport());
+    private void OnUpdateUserNameFail(PlayFabError error) {
+        Debug.LogWarning("Something went wrong with your first API call.  :(");
+        Debug.LogError("Here's some debug information:");
+        Debug.LogError(error.GenerateErrorReport());
     }
 
     public void GetEndlessLeaderboard() {
-        PlayFab.ClientModels.GetLeaderboardRequest leaderboardRequest = new PlayFab.ClientModels.GetLeaderboardRequest() {
+        GetLeaderboardRequest leaderboardRequest = new GetLeaderboardRequest() {
             StartPosition = 0,
             StatisticName = "EndlessScore",
-            MaxResultsCount = new int?(6)
+            MaxResultsCount = 6
         };
-        PlayFab.PlayFabClientAPI.GetLeaderboard(leaderboardRequest, new Action<GetLeaderboardResult>(this.OnGetEndlessSuccess), new Action<PlayFab.PlayFabError>(this.OnGetEndlessFail), (object)null, (Dictionary<string, string>)null);
+        PlayFabClientAPI.GetLeaderboard(leaderboardRequest, this.OnGetEndlessSuccess, this.OnGetEndlessFail);
     }
 
     private void OnGetEndlessSuccess(GetLeaderboardResult result) {
-        Debug.Log((object)"Congratulations, you update Get LeaderBoard success!");
+        Debug.Log("Congratulations, you update Get LeaderBoard success!");
         this.isInTopSix = false;
         // Positions are zero-based, so the shown rank is Position + 1.
         for (int index = 0; index < result.Leaderboard.Count; ++index) {
@@ -130,7 +130,7 @@ public class PlayFabController : MonoBehaviour {
                 // Moves the highlight to the Y of the row two parents above this name text.
                 this.haloBG.GetComponent<RectTransform>().localPosition = new Vector3(0.0f, this.usersNameText[index].transform.parent.transform.parent.GetComponent<RectTransform>().localPosition.y);
                 // The highlight fades to white after 1 s, which suggests it starts transparent.
-                this.haloBG.GetComponent<Image>().DOColor(Color.white, this.durationColor).SetDelay<Tweener>(1f);
+                this.haloBG.GetComponent<Image>().DOColor(Color.white, this.durationColor).SetDelay(1f);
             }
         }
         // Each refresh decides afresh whether the around-player rows are needed.
@@ -140,23 +140,23 @@ public class PlayFabController : MonoBehaviour {
             SgkSingleton<GalaxyUIController>.Instance.ShowLeaderBoard();
     }
 
-    private void OnGetEndlessFail(PlayFab.PlayFabError error) {
-        Debug.LogWarning((object)"Something went wrong with your first API call.  :(");
-        Debug.LogError((object)"Here's some debug information:");
-        Debug.LogError((object)error.GenerateErrorReport());
+    private void OnGetEndlessFail(PlayFabError error) {
+        Debug.LogWarning("Something went wrong with your first API call.  :(");
+        Debug.LogError("Here's some debug information:");
+        Debug.LogError(error.GenerateErrorReport());
     }
 
     public void GetEndlessLeaderboardAround() {
         GetLeaderboardAroundPlayerRequest aroundPlayerRequest = new GetLeaderboardAroundPlayerRequest() {
-            MaxResultsCount = new int?(3),
+            MaxResultsCount = 3,
             PlayFabId = this.playfabID,
             StatisticName = "EndlessScore"
         };
-        PlayFabClientAPI.GetLeaderboardAroundPlayer(aroundPlayerRequest, new Action<GetLeaderboardAroundPlayerResult>(this.OnGetEndlessLeaderboardAroundPlayerSuccess), new Action<PlayFab.PlayFabError>(this.OnGetEndlessLeaderboardAroundPlayerFail), (object)null, (Dictionary<string, string>)null);
+        PlayFabClientAPI.GetLeaderboardAroundPlayer(aroundPlayerRequest, this.OnGetEndlessLeaderboardAroundPlayerSuccess, this.OnGetEndlessLeaderboardAroundPlayerFail);
     }
 
     private void OnGetEndlessLeaderboardAroundPlayerSuccess(GetLeaderboardAroundPlayerResult result) {
-        Debug.Log((object)"Congratulations, you update Get LeaderBoard Around Player success!");
+        Debug.Log("Congratulations, you update Get LeaderBoard Around Player success!");
         for (int index = 0; index < result.Leaderboard.Count; ++index) {
             // The index is shifted by 3, so the text arrays need at least 6 entries.
             this.usersNameText[index + 3].text = result.Leaderboard[index].DisplayName;
@@ -164,21 +164,21 @@ public class PlayFabController : MonoBehaviour {
             this.numberOrderText[index + 3].text = (result.Leaderboard[index].Position + 1).ToString();
             if (result.Leaderboard[index].PlayFabId.Contains(this.playfabID)) {
                 this.haloBG.GetComponent<RectTransform>().localPosition = new Vector3(0.0f, this.usersNameText[index + 3].transform.parent.transform.parent.GetComponent<RectTransform>().localPosition.y);
-                this.haloBG.GetComponent<Image>().DOColor(Color.white, this.durationColor).SetDelay<Tweener>(1f);
+                this.haloBG.GetComponent<Image>().DOColor(Color.white, this.durationColor).SetDelay(1f);
             }
         }
         // The board is shown only after the rows are filled; on failure it is not shown.
         SgkSingleton<GalaxyUIController>.Instance.ShowLeaderBoard();
     }
 
-    private void OnGetEndlessLeaderboardAroundPlayerFail(PlayFab.PlayFabError error) {
-        Debug.LogWarning((object)"Something went wrong with your first API call.  :(");
-        Debug.LogError((object)"Here's some debug information:");
-        Debug.LogError((object)error.GenerateErrorReport());
+    private void OnGetEndlessLeaderboardAroundPlayerFail(PlayFabError error) {
+        Debug.LogWarning("Something went wrong with your first API call.  :(");
+        Debug.LogError("Here's some debug information:");
+        Debug.LogError(error.GenerateErrorReport());
     }
 
     private void Update() {
         // Rebuilt every frame so the label always matches the current endless score.
-        this.userScoreText.text = string.Format("Score: {0}", (object)GameStatistics.Instance.scoreOfEndless);
+        this.userScoreText.text = string.Format("Score: {0}", GameStatistics.Instance.scoreOfEndless);
     }
 }
