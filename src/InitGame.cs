@@ -11,9 +11,9 @@ public class InitGame : MonoBehaviour {
     private bool isFirstTimeUserSession;
 
     private void Awake() {
-        // Null arguments keep DOTween's default settings; this runs in Awake so it happens before
-        // any tween is created.
-        DOTween.Init(new bool?(), new bool?(), new LogBehaviour?());
+        // With no arguments DOTween keeps its default settings; this runs in Awake so it happens
+        // before any tween is created.
+        DOTween.Init();
     }
 
     private void Start() {
@@ -21,7 +21,7 @@ public class InitGame : MonoBehaviour {
     }
 
     private IEnumerator LoadHomeScene() {
-        yield return (object)new WaitForSeconds(0.3f);
+        yield return new WaitForSeconds(0.3f);
         // The logo is hidden before loading so it does not stay on screen during the load.
         this.logo.SetActive(false);
         bl_SceneLoaderUtils.GetLoader.LoadLevel("Home");

@@ -9,7 +9,7 @@ public class OneSignalController : MonoBehaviour {
 
     private void Start() {
         // The opened-notification handler is empty, so tapping a notification only opens the app.
-        OneSignal.StartInit(this.oneSignalID, (string)null).HandleNotificationOpened(new OneSignal.NotificationOpened(HandleNotificationOpened)).EndInit();
+        OneSignal.StartInit(this.oneSignalID).HandleNotificationOpened(HandleNotificationOpened).EndInit();
         // Notifications that arrive while the app is in the foreground are shown as system
         // notifications.
         OneSignal.inFocusDisplayType = OneSignal.OSInFocusDisplayOption.Notification;
