@@ -25,9 +25,8 @@ public class GalaxyEndlessScore : MonoBehaviour
             // mid-move.
             topScoreText.DOTextInt(0, PersistentSingleton<SaveInfoController>.Instance.GetGameInfoWithInteger("EndlessHighscore"),durationText);
         });
-        // The 0.2 s delay equals durationMove, so the second row starts moving as the first one
-        // lands.
-        scoreTrans.DOLocalMoveX(0f, durationMove).SetEase(Ease.OutBack).SetDelay(0.2f).OnComplete(() =>
+        // Delayed by durationMove, so the second row starts moving as the first one lands.
+        scoreTrans.DOLocalMoveX(0f, durationMove).SetEase(Ease.OutBack).SetDelay(durationMove).OnComplete(() =>
         {
             scoreText.DOTextInt(0, PersistentSingleton<GameStatistics>.Instance.scoreOfEndless, durationText);
         });

@@ -96,7 +96,7 @@ public class GalaxyTurnManager: TurnManager
                 itemIndexList = ShuffleItemIndex(currentMiniTurn);
             }
 
-            Transform enemy = global::PathologicalGames.PoolManager.Pools["EnemyPool"].Spawn(listMiniturn[miniTurnIndex].enemyPrefab, transform.position, transform.rotation, transform);
+            Transform enemy = PoolManager.Pools["EnemyPool"].Spawn(listMiniturn[miniTurnIndex].enemyPrefab, transform.position, transform.rotation, transform);
             GalaxyEnemy enemyGalaxy = enemy.GetComponent<GalaxyEnemy>();
             enemyGalaxy.itemName = ItemName.None;
             // A slot of -1 means this enemy carries no item.
@@ -124,7 +124,7 @@ public class GalaxyTurnManager: TurnManager
         {
             // Boss turn: gems are split evenly and the remainder goes to the last enemy. Example:
             // 10 gems over 3 enemies gives 3, 3 and 4.
-            var divideInfo = (int) (RandomGemList.Count / totalEnemy);
+            var divideInfo = RandomGemList.Count / totalEnemy;
 
             var listNewDivide = new int[totalEnemy];
 
@@ -173,8 +173,7 @@ public class GalaxyTurnManager: TurnManager
 
             for (int index = 0; index < totalEnemy; index++)
             {
-                // The size 3 must match MAX_GEM_OF_ENEMY.
-                int[] enemyGemIndex = new int[3];
+                int[] enemyGemIndex = new int[MAX_GEM_OF_ENEMY];
 
                 for (int i = 0; i < enemyGemIndex.Length; i++)
                 {
