@@ -100,10 +100,10 @@ namespace ZenveZa.QuickAccess
         {
             if (gameObject == null)
                 return default(T);
-            var _state = gameObject.GetComponent<T>();
-            if (_state == null)
-                _state = gameObject.GetComponentInChildren<T>();
-            return _state;
+            var component = gameObject.GetComponent<T>();
+            if (component == null)
+                component = gameObject.GetComponentInChildren<T>();
+            return component;
         }
     }
     
